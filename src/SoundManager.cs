@@ -1,0 +1,66 @@
+using System;
+using UnityEngine;
+
+public class SoundManager : Singleton<SoundManager>
+{
+	public GameObject m_SoundPlayer;
+
+	public AudioClip[] m_SoundList;
+
+	[Range(0f, 1f)]
+	public float[] m_SoundVolume;
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+
+	/// <summary>
+	/// The overloads fill in delay 0, no looping and the clip's volume from m_SoundVolume, which
+	/// must therefore be as long as m_SoundList.
+	/// </summary>
+	public SoundPlayer PlaySound(int index)
+	{
+		return this.PlaySound(index, 0f, false, this.m_SoundVolume[index]);
+	}
+
+	public SoundPlayer PlaySound(int index, bool loop)
+	{
+		return this.PlaySound(index, 0f, loop, this.m_SoundVolume[index]);
+	}
+
+	public SoundPlayer PlaySound(int index, float delay)
+	{
+		return this.PlaySound(index, delay, false, this.m_SoundVolume[index]);
+	}
+
+	public SoundPlayer PlaySound(int index, float delay, bool loop)
+	{
+		return this.PlaySound(index, delay, loop, this.m_SoundVolume[index]);
+	}
+
+	public SoundPlayer PlaySound(int index, float delay, bool loop, float volume)
+	{
+		// A player object is created even when effects are muted, so callers always get a non-null
+		// SoundPlayer.
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.m_SoundPlayer) as GameObject;
+		// A value of 1 mutes here: the player gets no clip and returns right away.
+		if (PlayerPrefs.GetInt("SE_ON") == 1)
+		{
+			return gameObject.GetComponent<SoundPlayer>();
+		}
+		gameObject.GetComponent<SoundPlayer>().m_Clip = this.m_SoundList[index];
+		gameObject.GetComponent<SoundPlayer>().m_fDelay = delay;
+		gameObject.GetComponent<SoundPlayer>().m_bLoop = loop;
+		gameObject.GetComponent<SoundPlayer>().m_fVolume = volume;
+		return gameObject.GetComponent<SoundPlayer>();
+	}
+
+	public float GetSoundLength(int index)
+	{
+		return this.m_SoundList[index].length;
+	}
+}
