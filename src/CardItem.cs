@@ -1,6 +1,14 @@
 using UnityEngine;
 
 public class CardItem : MonoBehaviour {
+	/// <summary>
+	/// The fixed glow frames of SetEffect: GRADEC is mode 2 (glory001), EPIC mode 3 (glory005).
+	/// </summary>
+	public enum eGradeEffect {
+		GRADEC = 2,
+		EPIC = 3
+	}
+
 	public struct CARD_INFO {
 		public int target;
 		public int skill;

@@ -399,7 +399,7 @@ public class GameResultOld : MonoBehaviour
 			
 			case 1:
 				StartCoroutine(AddNumber(m_ContentAddScore[0], sDistance, "+"));
-				AudioSource Source = Singleton<SoundManager>.Instance.PlaySound(27, true);
+				SoundPlayer Source = Singleton<SoundManager>.Instance.PlaySound(27, true);
 				Source.gameObject.AddComponent<AutoDestroyer>().DELAY = 2.4f;
 
 				NextDelay = 0.3f;

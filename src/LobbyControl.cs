@@ -5,6 +5,15 @@ using UnityEngine;
 /// </summary>
 public class LobbyControl : MonoBehaviour {
 
+	/// <summary>
+	/// Lobby states, the indices of m_UIPanelObject: 0 camp select, 1 stage map, 4 bonus slot game.
+	/// </summary>
+	public static class STATE {
+		public const int SELECT_STAGE = 0;
+		public const int READY_STAGE = 1;
+		public const int LUCKY_SELECT = 4;
+	}
+
 	public GameObject[] m_UIPanelObject;
 	public int m_nLobbyState;
 	

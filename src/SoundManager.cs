@@ -1,6 +1,16 @@
 using System;
 using UnityEngine;
 
+/// <summary>
+/// Named indices into SoundManager.m_SoundList, after the last numbered index the scripts use (140).
+/// </summary>
+public enum ESOUND
+{
+	SOUND_GAME11 = 141,
+	SOUND_GAME12 = 142,
+	SOUND_CAR_HORN = 143
+}
+
 public class SoundManager : Singleton<SoundManager>
 {
 	public GameObject m_SoundPlayer;
