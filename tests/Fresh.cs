@@ -11,4 +11,31 @@ static class Fresh
 		File.Delete(PlayerPrefs.FilePath);
 		PlayerPrefs.Reload();
 	}
+
+	/// <summary>Builds the scene with the builder and loads it.</summary>
+	public static void Scene(System.Action builder)
+	{
+		Player();
+		PlayerLoop.RegisterScene("Test", builder);
+		PlayerLoop.LoadScene("Test");
+	}
+
+	/// <summary>A SoundManager whose player prefab and clips the game's scripts can play.</summary>
+	public static SoundManager Sounds(int count)
+	{
+		GameObject prefab = new GameObject("SoundPlayer");
+		prefab.AddComponent<AudioSource>();
+		prefab.AddComponent<SoundPlayer>();
+		PlayerLoop.MakeAsset(prefab);
+		SoundManager sound = new GameObject("SoundManager").AddComponent<SoundManager>();
+		sound.m_SoundPlayer = prefab;
+		sound.m_SoundList = new AudioClip[count];
+		sound.m_SoundVolume = new float[count];
+		for (int i = 0; i < count; i++)
+		{
+			sound.m_SoundList[i] = new AudioClip { name = "clip" + i, length = 0.5f };
+			sound.m_SoundVolume[i] = 1f;
+		}
+		return sound;
+	}
 }

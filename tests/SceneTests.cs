@@ -6,14 +6,7 @@ public class SceneTests
 {
 	static void SoundScene()
 	{
-		GameObject prefab = new GameObject("SoundPlayer");
-		prefab.AddComponent<AudioSource>();
-		prefab.AddComponent<SoundPlayer>();
-		PlayerLoop.MakeAsset(prefab);
-		SoundManager sound = new GameObject("SoundManager").AddComponent<SoundManager>();
-		sound.m_SoundPlayer = prefab;
-		sound.m_SoundList = new[] { new AudioClip { name = "click", length = 0.5f } };
-		sound.m_SoundVolume = new[] { 1f };
+		Fresh.Sounds(1).m_SoundList[0].name = "click";
 	}
 
 	[Fact]

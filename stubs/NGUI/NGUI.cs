@@ -90,7 +90,9 @@ public abstract class UITweener : MonoBehaviour
 	{
 		m_Elapsed += Time.deltaTime;
 		if (m_Elapsed < delay) return;
+		// Frames add up in floats: a factor within a hair of the end counts as the end.
 		float t = duration > 0f ? (m_Elapsed - delay) / duration : 1f;
+		if (Mathf.Abs(t - Mathf.Round(t)) < 1E-04f) t = Mathf.Round(t);
 		bool finished = false;
 		if (style == Style.Once)
 		{
