@@ -12,6 +12,27 @@ static class Fresh
 		PlayerPrefs.Reload();
 	}
 
+	/// <summary>The host started at a scene, its output and the game's printing caught in Output.</summary>
+	public static Host.Runner Host(string scene)
+	{
+		Player();
+		Output = new StringWriter();
+		System.Console.SetOut(Output);
+		Host.Runner runner = new Host.Runner(Output);
+		runner.Start(scene);
+		return runner;
+	}
+
+	public static StringWriter Output;
+
+	/// <summary>Runs the commands and returns what they printed.</summary>
+	public static string Run(this Host.Runner runner, params string[] commands)
+	{
+		Output.GetStringBuilder().Clear();
+		foreach (string command in commands) runner.Execute(command);
+		return Output.ToString();
+	}
+
 	/// <summary>Builds the scene with the builder and loads it.</summary>
 	public static void Scene(System.Action builder)
 	{

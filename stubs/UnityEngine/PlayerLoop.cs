@@ -49,6 +49,7 @@ namespace UnityEngine
 			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
 			scenes[name] = builder;
 		}
+		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 		public static string SceneName(int index) { return sceneOrder[index]; }
 		public static string loadedScene { get; private set; }
 
@@ -93,7 +94,7 @@ namespace UnityEngine
 		}
 
 		internal static void Register(GameObject go) { objects.Add(go); }
-		internal static List<GameObject> SceneObjects() { return objects.FindAll(go => !go.m_IsAsset && !go.m_Destroyed); }
+		public static List<GameObject> SceneObjects() { return objects.FindAll(go => !go.m_IsAsset && !go.m_Destroyed); }
 
 		internal static void Added(Component c)
 		{
