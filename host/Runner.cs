@@ -34,7 +34,10 @@ namespace Host
 			switch (word[0])
 			{
 				case "send":
-					if (Taps()) Find(word[1]).SendMessage(word[2], word.Length > 3 ? Button(word[3]) : null);
+					GameObject button = word.Length > 3 ? Button(word[3]) : null;
+					// NGUI sends nothing for a button whose collider is off.
+					if (Taps() && (button == null || button.GetComponent<Collider>() == null || button.GetComponent<Collider>().enabled))
+						Find(word[1]).SendMessage(word[2], button);
 					PlayerLoop.Frame();
 					break;
 				case "press":

@@ -13,6 +13,7 @@ namespace Host
 		{
 			PlayerLoop.RegisterScene("Logo", Logo);
 			PlayerLoop.RegisterScene("Title", Title);
+			PlayerLoop.RegisterScene("Lobby", Lobby);
 		}
 
 		public static List<GameObject> Active() { return PlayerLoop.SceneObjects().FindAll(go => go.activeInHierarchy); }
@@ -33,12 +34,12 @@ namespace Host
 
 		/// <summary>Blank objects named after the field, each with its component, for every unset
 		/// public object field of the script; scripts made so are filled the same way.</summary>
-		public static T Fill<T>(T script) where T : Component
+		public static T Fill<T>(T script, Transform under = null) where T : Component
 		{
 			foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
 				object value = f.GetValue(script);
-				if (value == null || (value is UnityEngine.Object && !(UnityEngine.Object)value)) f.SetValue(script, Blank(f.FieldType, f.Name, script.transform));
+				if (value == null || (value is UnityEngine.Object && !(UnityEngine.Object)value)) f.SetValue(script, Blank(f.FieldType, f.Name, under ?? script.transform));
 			}
 			return script;
 		}

@@ -13,9 +13,10 @@ static class Fresh
 	}
 
 	/// <summary>The host started at a scene, its output and the game's printing caught in Output.</summary>
-	public static Host.Runner Host(string scene)
+	public static Host.Runner Host(string scene, params string[] prefs)
 	{
 		Player();
+		File.WriteAllLines(PlayerPrefs.FilePath, System.Array.ConvertAll(prefs, p => p.Replace("=", "\ti\t")));
 		Output = new StringWriter();
 		System.Console.SetOut(Output);
 		Host.Runner runner = new Host.Runner(Output);

@@ -38,7 +38,6 @@ public class StartTests
 	static Host.Runner Title()
 	{
 		Host.Runner host = Fresh.Host("Title");
-		if (!PlayerLoop.HasScene("Lobby")) PlayerLoop.RegisterScene("Lobby", () => { });
 		host.Run("wait 0.5");
 		return host;
 	}

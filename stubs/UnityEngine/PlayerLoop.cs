@@ -49,7 +49,6 @@ namespace UnityEngine
 			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
 			scenes[name] = builder;
 		}
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 		public static string SceneName(int index) { return sceneOrder[index]; }
 		public static string loadedScene { get; private set; }
 
