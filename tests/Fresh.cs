@@ -41,23 +41,4 @@ static class Fresh
 		PlayerLoop.RegisterScene("Test", builder);
 		PlayerLoop.LoadScene("Test");
 	}
-
-	/// <summary>A SoundManager whose player prefab and clips the game's scripts can play.</summary>
-	public static SoundManager Sounds(int count)
-	{
-		GameObject prefab = new GameObject("SoundPlayer");
-		prefab.AddComponent<AudioSource>();
-		prefab.AddComponent<SoundPlayer>();
-		PlayerLoop.MakeAsset(prefab);
-		SoundManager sound = new GameObject("SoundManager").AddComponent<SoundManager>();
-		sound.m_SoundPlayer = prefab;
-		sound.m_SoundList = new AudioClip[count];
-		sound.m_SoundVolume = new float[count];
-		for (int i = 0; i < count; i++)
-		{
-			sound.m_SoundList[i] = new AudioClip { name = "clip" + i, length = 0.5f };
-			sound.m_SoundVolume[i] = 1f;
-		}
-		return sound;
-	}
 }

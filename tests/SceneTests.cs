@@ -6,7 +6,9 @@ public class SceneTests
 {
 	static void SoundScene()
 	{
-		Fresh.Sounds(1).m_SoundList[0].name = "click";
+		AudioClip click = Host.Scenes.Sound().m_SoundList[0];
+		click.name = "click";
+		click.length = 0.5f;
 	}
 
 	[Fact]

@@ -10,14 +10,14 @@ public class StartTests
 	{
 		Host.Runner host = Fresh.Host("Logo");
 		Assert.Contains("[Movie] 14inter_ci_landscap.mp4", host.Run("wait 3.9"));
-		Assert.Equal("Logo", Application.loadedLevelName);
+		Assert.Equal("Logo", PlayerLoop.loadedScene);
 		Assert.Equal(5, PlayerPrefs.GetInt("Cube"));
 		Assert.Equal(-1, PlayerPrefs.GetInt("Pilot"));
 		Assert.Equal(0, PlayerPrefs.GetInt("BestScore34", 9));
 		Assert.Equal(0, PlayerPrefs.GetInt("StarScore6", 9));
 		Assert.NotEqual("", PlayerPrefs.GetString("TimeToFullOfCube"));
 		host.Run("wait 0.2");
-		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.Equal("Title", PlayerLoop.loadedScene);
 		Assert.Contains("Cube\ti\t5", File.ReadAllText(PlayerPrefs.FilePath));
 	}
 
@@ -32,7 +32,7 @@ public class StartTests
 		Assert.Equal(99, PlayerPrefs.GetInt("Cube"));
 		Assert.Equal(0, PlayerPrefs.GetInt("ADView"));
 		Assert.Equal(777, PlayerPrefs.GetInt("Gold"));
-		Assert.False(PlayerPrefs.HasKey("Pilot"));
+		Assert.Equal(-9, PlayerPrefs.GetInt("Pilot", -9));
 	}
 
 	static Host.Runner Title()
@@ -51,8 +51,8 @@ public class StartTests
 		Assert.Contains("Service: racing_terms05", shown);
 
 		shown = host.Run("send Title TouchAgree Service", "send Title Agree", "wait 1", "show");
-		Assert.Equal("Title", Application.loadedLevelName);
-		Assert.False(PlayerPrefs.HasKey("Service_Agree"));
+		Assert.Equal("Title", PlayerLoop.loadedScene);
+		Assert.Equal(-1, PlayerPrefs.GetInt("Service_Agree", -1));
 		Assert.Contains("Service: racing_terms04", shown);
 		Assert.Contains("AgreeButton: racing_terms07", shown);
 
@@ -62,9 +62,9 @@ public class StartTests
 
 		host.Run("send Title Agree", "wait 0.4");
 		Assert.Equal(1, PlayerPrefs.GetInt("Service_Agree"));
-		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.Equal("Title", PlayerLoop.loadedScene);
 		host.Run("wait 0.2");
-		Assert.Equal("Lobby", Application.loadedLevelName);
+		Assert.Equal("Lobby", PlayerLoop.loadedScene);
 	}
 
 	[Fact]
@@ -81,6 +81,6 @@ public class StartTests
 		PlayerPrefs.Save();
 		host.Start("Title");
 		host.Run("wait 0.5", "send Title LogoOut", "wait 0.6");
-		Assert.Equal("Lobby", Application.loadedLevelName);
+		Assert.Equal("Lobby", PlayerLoop.loadedScene);
 	}
 }

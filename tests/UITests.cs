@@ -1,68 +1,46 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game's popups and screens moved by NGUI tweens.</summary>
+/// <summary>The game's popups and screens moved by NGUI tweens, in the lobby the host builds.</summary>
 public class UITests
 {
-	static GameObject Widget(string name, Transform parent)
+	static Host.Runner Lobby()
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.AddComponent<UISprite>();
-		return go;
+		Host.Runner host = Fresh.Host("Lobby");
+		host.Run("wait 0.5");
+		return host;
 	}
 
 	[Fact]
 	public void PopupSlidesInAndOut()
 	{
-		PopupControl popup = null;
-		Fresh.Scene(() =>
-		{
-			popup = new GameObject("Popup").AddComponent<PopupControl>();
-			popup.m_PopupObject = Widget("Window", popup.transform);
-			popup.m_PopupBG = Widget("BG", popup.transform);
-			popup.m_OffPosition = new Vector3(0f, 800f, 0f);
-			popup.m_PopupObject.transform.localScale = Vector3.zero;
-			popup.m_PopupBG.GetComponent<UISprite>().alpha = 0f;
-		});
-		PlayerLoop.Frame();
-		Assert.Equal(new Vector3(0f, 800f, 0f), popup.m_PopupObject.transform.localPosition);
+		Lobby();
+		PopupControl popup = Host.Runner.Find("ExitPopup").GetComponent<PopupControl>();
+		Transform window = popup.m_PopupObject.transform;
+		UISprite background = popup.m_PopupBG.GetComponent<UISprite>();
+		Assert.Equal(popup.m_OffPosition, window.localPosition);
 
 		popup.PopupOn();
 		PlayerLoop.Run(0.1f);
-		Assert.InRange(popup.m_PopupObject.transform.localPosition.y, 1f, 799f);
+		Assert.InRange(window.localPosition.y, 1f, popup.m_OffPosition.y - 1f);
 		PlayerLoop.Run(0.1f);
-		Assert.Equal(Vector3.zero, popup.m_PopupObject.transform.localPosition);
-		Assert.Equal(Vector3.one, popup.m_PopupObject.transform.localScale);
-		Assert.Equal(0.75f, popup.m_PopupBG.GetComponent<UISprite>().alpha, 3);
+		Assert.Equal(Vector3.zero, window.localPosition);
+		Assert.Equal(Vector3.one, window.localScale);
+		Assert.Equal(0.75f, background.alpha, 3);
 
 		popup.PopupOff();
 		PlayerLoop.Run(0.2f);
 		Assert.Equal(PopupControl.ePOPUP_RESULT.OK, popup.m_eResult);
-		Assert.Equal(new Vector3(0f, 800f, 0f), popup.m_PopupObject.transform.localPosition);
-		Assert.Equal(Vector3.zero, popup.m_PopupObject.transform.localScale);
-		Assert.Equal(0f, popup.m_PopupBG.GetComponent<UISprite>().alpha, 3);
-	}
-
-	static MiniPopup MiniPopupScene()
-	{
-		MiniPopup mini = null;
-		Fresh.Scene(() =>
-		{
-			Fresh.Sounds(6);
-			mini = new GameObject("MiniPopup").AddComponent<MiniPopup>();
-			mini.m_PopupWindow = Widget("Window", mini.transform);
-			mini.m_PopupBG = Widget("BG", mini.transform);
-			mini.m_PopupLabel = new GameObject("Label").AddComponent<UILabel>();
-			mini.m_PopupBTN = new[] { Widget("OK", mini.transform), Widget("NO", mini.transform), Widget("Close", mini.transform) };
-		});
-		return mini;
+		Assert.Equal(popup.m_OffPosition, window.localPosition);
+		Assert.Equal(Vector3.zero, window.localScale);
+		Assert.Equal(0f, background.alpha, 3);
 	}
 
 	[Fact]
 	public void MiniPopupOkCallsBackAndCloses()
 	{
-		MiniPopup mini = MiniPopupScene();
+		Lobby();
+		MiniPopup mini = Object.FindObjectOfType<MiniPopup>();
 		int calls = 0;
 		mini.SetupPopup("Buy?", () => calls++);
 		PlayerLoop.Run(0.2f);
@@ -80,7 +58,8 @@ public class UITests
 	[Fact]
 	public void MiniPopupNoClosesWithoutCallingBack()
 	{
-		MiniPopup mini = MiniPopupScene();
+		Lobby();
+		MiniPopup mini = Object.FindObjectOfType<MiniPopup>();
 		int calls = 0;
 		mini.SetupPopup("Buy?", () => calls++);
 		PlayerLoop.Run(0.2f);
@@ -104,7 +83,7 @@ public class UITests
 		Fresh.Scene(() =>
 		{
 			receiver = new GameObject("Receiver").AddComponent<Receiver>();
-			card = Widget("Card", null);
+			card = new GameObject("Card");
 		});
 		Singleton<TweenManager>.Instance.TPBegin(card, 0.3f, new Vector3(100f, 0f, 0f), receiver.gameObject, "Arrived");
 		PlayerLoop.Run(0.2f);
@@ -119,21 +98,11 @@ public class UITests
 	[Fact]
 	public void LobbySetStateFadesTheOldScreenOutAndTheNewOneIn()
 	{
-		LobbyControl lobby = null;
-		Fresh.Scene(() =>
-		{
-			lobby = new GameObject("LobbyControl").AddComponent<LobbyControl>();
-			lobby.m_BGM = lobby.gameObject.AddComponent<AudioSource>();
-			lobby.m_UIPanelObject = new GameObject[5];
-			for (int i = 0; i < 5; i++)
-			{
-				lobby.m_UIPanelObject[i] = new GameObject("Screen" + i);
-				lobby.m_UIPanelObject[i].AddComponent<UIPanel>().alpha = 0f;
-			}
-		});
-		PlayerLoop.Run(0.3f);
+		Lobby();
+		LobbyControl lobby = Object.FindObjectOfType<LobbyControl>();
 		UIPanel camp = lobby.m_UIPanelObject[0].GetComponent<UIPanel>(), map = lobby.m_UIPanelObject[1].GetComponent<UIPanel>();
 		Assert.Equal(1f, camp.alpha, 3);
+		Assert.Equal(0f, map.alpha, 3);
 
 		lobby.SetState(LobbyControl.STATE.READY_STAGE);
 		PlayerLoop.Run(0.1f);

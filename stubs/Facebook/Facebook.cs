@@ -47,7 +47,7 @@ namespace Facebook
 				}
 			}
 
-			public static string Serialize(object obj) { return JsonSerializer.Serialize(obj); }
+			internal static string Serialize(object obj) { return JsonSerializer.Serialize(obj); }
 		}
 	}
 }
@@ -86,7 +86,7 @@ public static class FB
 	}
 
 	public static bool IsLoggedIn { get { return scope != null; } }
-	public static string UserId { get { return IsLoggedIn ? Players[0].id : ""; } }
+	static string UserId { get { return IsLoggedIn ? Players[0].id : ""; } }
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null) { onInitComplete(); }
 

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool playOnAwake;
 		bool m_Playing;
 		float m_Offset, m_StartedAt;
 
@@ -63,8 +62,6 @@ namespace UnityEngine
 			}
 		}
 		public bool isPlaying { get { return m_Playing != null && Time.time - m_StartedAt < m_Playing.length; } }
-		public bool IsPlaying(string name) { return isPlaying && m_Playing.name == name; }
-		public bool Play() { return Play("default"); }
 		public bool Play(string name)
 		{
 			m_Playing = this[name];
@@ -91,8 +88,6 @@ namespace UnityEngine
 		public Shader shader;
 		public Texture mainTexture;
 		public Color color = Color.white;
-		public Material(Shader shader) { this.shader = shader; }
-		public Material() { }
 	}
 
 	public struct Bounds
@@ -109,17 +104,13 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material = new Material();
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float orthographicSize = 1f;
-		public bool orthographic;
 
 		/// <summary>The first enabled camera tagged MainCamera, or any enabled camera.</summary>
 		public static Camera main
@@ -141,16 +132,11 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 local = transform.rotation.inverse * (position - transform.position);
-			if (orthographic)
-				return new Vector3(Screen.width * 0.5f + local.x / orthographicSize * Screen.height * 0.5f,
-					Screen.height * 0.5f + local.y / orthographicSize * Screen.height * 0.5f, local.z);
 			float f = Screen.height * 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			float z = local.z == 0f ? 1E-05f : local.z;
 			return new Vector3(Screen.width * 0.5f + local.x * f / z, Screen.height * 0.5f + local.y * f / z, local.z);
 		}
 	}
-
-	public class ParticleSystem : Component { }
 
 	public class TextAsset : Object
 	{

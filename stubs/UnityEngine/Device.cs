@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		/// <summary>Set by Quit; the host ends when it sees it.</summary>
 		public static bool quitRequested;
-		public static string loadedLevelName { get { return PlayerLoop.loadedScene; } }
 
 		/// <summary>The scene is built at the end of the frame, after every object not kept is cleared.</summary>
 		public static void LoadLevel(string name) { PlayerLoop.RequestScene(name); }
@@ -87,7 +86,7 @@ namespace UnityEngine
 					string[] part = line.Split('\t');
 					if (part.Length < 3) continue;
 					string text = string.Join("\t", part, 2, part.Length - 2);
-					values[part[0]] = part[1] == "i" ? (object)int.Parse(text) : part[1] == "f" ? (object)float.Parse(text, System.Globalization.CultureInfo.InvariantCulture) : text.Replace("\\n", "\n");
+					values[part[0]] = part[1] == "i" ? (object)int.Parse(text) : text.Replace("\\n", "\n");
 				}
 				return values;
 			}
@@ -97,16 +96,12 @@ namespace UnityEngine
 		public static void Reload() { values = null; dirty = false; }
 
 		public static IEnumerable<KeyValuePair<string, object>> All() { return Values; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : 0f; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetInt(string key, int value) { Values[key] = value; dirty = true; }
-		public static void SetFloat(string key, float value) { Values[key] = value; dirty = true; }
 		public static void SetString(string key, string value) { Values[key] = value; dirty = true; }
-		public static void DeleteAll() { Values.Clear(); dirty = true; }
 
 		/// <summary>Writes the file when anything changed; the player calls it at the end of every frame.</summary>
 		public static void Save()
@@ -116,15 +111,13 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> kv in values)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string text = kv.Value is float ? ((float)kv.Value).ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString().Replace("\n", "\\n");
-				lines.Add(kv.Key + "\t" + type + "\t" + text);
+				lines.Add(kv.Key + "\t" + (kv.Value is int ? "i" : "s") + "\t" + kv.Value.ToString().Replace("\n", "\\n"));
 			}
 			File.WriteAllLines(FilePath, lines);
 		}
 	}
 
-	public enum KeyCode { None, A, D, W, Escape, Alpha1, Alpha2, Space, LeftArrow, RightArrow }
+	public enum KeyCode { None, A, D, W, Escape, Alpha1, Alpha2 }
 
 	/// <summary>Keys and the mouse, fed by the host before each frame.</summary>
 	public static class Input
@@ -146,6 +139,5 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { int f; return held.TryGetValue(key, out f) && f == Time.frameCount; }
 		public static bool GetKeyDown(string name) { KeyCode key; return Enum.TryParse(name, true, out key) && GetKeyDown(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDownFrame == Time.frameCount; }
-		public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
 	}
 }
