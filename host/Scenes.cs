@@ -48,6 +48,8 @@ namespace Host
 		{
 			if (type == typeof(GameObject)) return Child(parent, name);
 			if (type == typeof(Transform)) return Child(parent, name).transform;
+			// Popups sit on the UI root, above the screens that fade under them.
+			if (type == typeof(PopupControl)) return Popup(parent.root, name);
 			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 			{
 				Component c = Child(parent, name).AddComponent(type);

@@ -51,9 +51,9 @@ public class LobbyTests
 		Assert.Equal(2, PlayerPrefs.GetInt("TVEvent"));
 
 		host.Run("key Escape 0.3");
-		Assert.True(Open("ExitPopup"));
+		Assert.True(Open("m_ExitPopup"));
 		host.Run("send StageSelect ExitX", "wait 0.3");
-		Assert.False(Open("ExitPopup"));
+		Assert.False(Open("m_ExitPopup"));
 		host.Run("send StageSelect ExitO");
 		Assert.True(host.Quit);
 	}
@@ -62,7 +62,7 @@ public class LobbyTests
 	public void AdPopupShowsOnceAndRankingStaysLockedBeforeStageFive()
 	{
 		Lobby("RalratroInventory=1", "Tutorial=1", "TVEvent=2", "ADView=0", "ReviewEvent=1");
-		Assert.True(Open("PopupAD"));
+		Assert.True(Open("m_PopupAD"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ADView"));
 		Assert.False(Object.FindObjectOfType<StageSelect>().RankingButton.collider.enabled);
 	}
@@ -92,7 +92,7 @@ public class LobbyTests
 		Assert.Contains("Reward0: 큐브 +1", shown);
 		Assert.Contains("Reward7: 미네랄 +1", shown);
 		host.Run("send StageSelect BonusGame", "wait 0.3");
-		Assert.True(Open("PopupStar"));
+		Assert.True(Open("m_PopupStar"));
 		Assert.Equal(1, State());
 
 		PlayerPrefs.SetInt("StarScore0", 7);

@@ -15,7 +15,7 @@ public class UITests
 	public void PopupSlidesInAndOut()
 	{
 		Lobby();
-		PopupControl popup = Host.Runner.Find("ExitPopup").GetComponent<PopupControl>();
+		PopupControl popup = Host.Runner.Find("m_ExitPopup").GetComponent<PopupControl>();
 		Transform window = popup.m_PopupObject.transform;
 		UISprite background = popup.m_PopupBG.GetComponent<UISprite>();
 		Assert.Equal(popup.m_OffPosition, window.localPosition);

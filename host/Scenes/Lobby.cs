@@ -137,8 +137,6 @@ namespace Host
 			stage.m_BonusInfo.m_RewardList = Many<UILabel>(stage.m_BonusInfo.transform, "Reward", 8);
 			stage.m_BonusInfo.m_RewardIcon = Many<UISprite>(stage.m_BonusInfo.transform, "RewardIcon", 8);
 			Fill(stage.m_BonusInfo);
-			foreach (System.Reflection.FieldInfo f in typeof(StageSelect).GetFields())
-				if (f.FieldType == typeof(PopupControl) && f.GetValue(stage) == null) f.SetValue(stage, Popup(root, f.Name.Substring(2)));
 			return Fill(stage);
 		}
 
