@@ -24,6 +24,14 @@ static class Fresh
 		return runner;
 	}
 
+	/// <summary>The host at a scene, half a second in.</summary>
+	public static Host.Runner Entered(string scene, params string[] prefs)
+	{
+		Host.Runner runner = Host(scene, prefs);
+		runner.Run("wait 0.5");
+		return runner;
+	}
+
 	public static StringWriter Output;
 
 	/// <summary>Runs the commands and returns what they printed.</summary>

@@ -6,13 +6,6 @@ public class LobbyTests
 {
 	static readonly string[] Returning = { "RalratroInventory=1", "Service_Agree=1", "TVEvent=2", "ADView=1", "ReviewEvent=1", "Tutorial=1" };
 
-	static Host.Runner Lobby(params string[] prefs)
-	{
-		Host.Runner host = Fresh.Host("Lobby", prefs);
-		host.Run("wait 0.5");
-		return host;
-	}
-
 	static int State() { return Object.FindObjectOfType<LobbyControl>().m_nLobbyState; }
 
 	static bool Open(string popup) { return Host.Runner.Find(popup).GetComponent<PopupControl>().m_PopupObject.transform.localScale == Vector3.one; }
@@ -20,7 +13,7 @@ public class LobbyTests
 	[Fact]
 	public void StarterMecanimalGivesItsOwnerBitAndGoldOnce()
 	{
-		Host.Runner host = Lobby();
+		Host.Runner host = Fresh.Entered("Lobby");
 		Assert.Equal(0, State());
 		Assert.Contains("SelectInfo: 블루랜드 : 에반으로 게임을 시작하시겠습니까?", host.Run("send CampSelect SelectRalratro 1", "wait 0.3", "show"));
 		GameObject car = Object.FindObjectOfType<CampSelect>().m_SelectCar[1];
@@ -38,7 +31,7 @@ public class LobbyTests
 	[Fact]
 	public void StageMapShowsStarsUnlockedTilesPopupsAndTheExitPopup()
 	{
-		Host.Runner host = Lobby("RalratroInventory=1", "Tutorial=1", "TVEvent=0", "OpenMode=5", "BestScore0=70000");
+		Host.Runner host = Fresh.Entered("Lobby", "RalratroInventory=1", "Tutorial=1", "TVEvent=0", "OpenMode=5", "BestScore0=70000");
 		StageSelect map = Object.FindObjectOfType<StageSelect>();
 		Assert.Equal(new[] { true, true, false }, new[] { map.m_StarScore[0].enabled, map.m_StarScore[1].enabled, map.m_StarScore[2].enabled });
 		Assert.Equal(Color.white, map.m_SelectMode[5].GetComponent<UISprite>().color);
@@ -61,7 +54,7 @@ public class LobbyTests
 	[Fact]
 	public void AdPopupShowsOnceAndRankingStaysLockedBeforeStageFive()
 	{
-		Lobby("RalratroInventory=1", "Tutorial=1", "TVEvent=2", "ADView=0", "ReviewEvent=1");
+		Fresh.Entered("Lobby", "RalratroInventory=1", "Tutorial=1", "TVEvent=2", "ADView=0", "ReviewEvent=1");
 		Assert.True(Open("m_PopupAD"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ADView"));
 		Assert.False(Object.FindObjectOfType<StageSelect>().RankingButton.collider.enabled);
@@ -70,7 +63,7 @@ public class LobbyTests
 	[Fact]
 	public void StageInfoShowsTheStageAndNextStepGoesToTheGarage()
 	{
-		Host.Runner host = Lobby(Returning);
+		Host.Runner host = Fresh.Entered("Lobby", Returning);
 		string shown = host.Run("send StageSelect SelectGameMode Stage00", "wait 0.3", "show");
 		foreach (string part in new[] { "STAGE 1", "2,500m 주행", "X 1,000", "50,000점", "65,000점", "75,000점", "m_BestScore: 0점" }) Assert.Contains(part, shown);
 
@@ -87,7 +80,7 @@ public class LobbyTests
 	[Fact]
 	public void BonusGameNeedsFiveStarsThenSpinsAndPays()
 	{
-		Host.Runner host = Lobby("RalratroInventory=1", "Tutorial=1", "TVEvent=2", "ADView=1", "ReviewEvent=1", "OpenMode=5", "StarScore0=3", "Gold=0");
+		Host.Runner host = Fresh.Entered("Lobby", "RalratroInventory=1", "Tutorial=1", "TVEvent=2", "ADView=1", "ReviewEvent=1", "OpenMode=5", "StarScore0=3", "Gold=0");
 		string shown = host.Run("send StageSelect SelectGameMode Bonus0", "wait 0.3", "show");
 		Assert.Contains("Reward0: 큐브 +1", shown);
 		Assert.Contains("Reward7: 미네랄 +1", shown);
@@ -111,7 +104,7 @@ public class LobbyTests
 	[Fact]
 	public void EventRewardsPayOnceAndOpenTheirPages()
 	{
-		Host.Runner host = Lobby(Returning);
+		Host.Runner host = Fresh.Entered("Lobby", Returning);
 		host.Run("send StageSelect TVEvent TVEventButton", "send StageSelect TVEvent TVEventButton");
 		Assert.Equal(30, PlayerPrefs.GetInt("Mineral"));
 		Assert.Contains("[OpenURL] market://details?id=com.example.mainapp", host.Run("send StageSelect ReviewEvent ReviewEventButton"));
@@ -124,7 +117,7 @@ public class LobbyTests
 	[Fact]
 	public void TutorialCardBookAndOptions()
 	{
-		Host.Runner host = Lobby("RalratroInventory=1", "Tutorial=0", "TVEvent=2", "ADView=1", "ReviewEvent=1", "OpenMode=3", "PlayStage=3");
+		Host.Runner host = Fresh.Entered("Lobby", "RalratroInventory=1", "Tutorial=0", "TVEvent=2", "ADView=1", "ReviewEvent=1", "OpenMode=3", "PlayStage=3");
 		Assert.Contains("TutorialImage: tutorial_image", host.Run("show"));
 		Assert.DoesNotContain("TutorialImage", host.Run("send StageSelect TutorialImage", "wait 0.6", "show"));
 		Assert.Contains("mode_tutorial_chase mode_font", host.Run("send StageSelect Tutorial", "wait 0.3", "show"));

@@ -35,17 +35,10 @@ public class StartTests
 		Assert.Equal(-9, PlayerPrefs.GetInt("Pilot", -9));
 	}
 
-	static Host.Runner Title()
-	{
-		Host.Runner host = Fresh.Host("Title");
-		host.Run("wait 0.5");
-		return host;
-	}
-
 	[Fact]
 	public void AgreeingToBothTermsSavesItAndEntersTheLobby()
 	{
-		Host.Runner host = Title();
+		Host.Runner host = Fresh.Entered("Title");
 		string shown = host.Run("send Title LogoOut", "wait 0.3", "show");
 		Assert.Contains("AgreeLabel: 게임을 이용 하시려면 이용약관에 동의 하셔야 합니다.", shown);
 		Assert.Contains("Service: racing_terms05", shown);
@@ -70,7 +63,7 @@ public class StartTests
 	[Fact]
 	public void TermsUntickTermsPagesDisagreeAndTheSecondVisit()
 	{
-		Host.Runner host = Title();
+		Host.Runner host = Fresh.Entered("Title");
 		Assert.Contains("[OpenURL] http://m.studio.example/apps/service.html", host.Run("send Title TouchContext Service"));
 		Assert.Contains("[OpenURL] http://m.studio.example/apps/privacy.html", host.Run("send Title TouchContext Privacy"));
 		Assert.Contains("Service: racing_terms05", host.Run("send Title LogoOut", "send Title TouchAgree Service", "send Title TouchAgree Service", "wait 0.3", "show"));

@@ -4,17 +4,10 @@ using Xunit;
 /// <summary>The game's popups and screens moved by NGUI tweens, in the lobby the host builds.</summary>
 public class UITests
 {
-	static Host.Runner Lobby()
-	{
-		Host.Runner host = Fresh.Host("Lobby");
-		host.Run("wait 0.5");
-		return host;
-	}
-
 	[Fact]
 	public void PopupSlidesInAndOut()
 	{
-		Lobby();
+		Fresh.Entered("Lobby");
 		PopupControl popup = Host.Runner.Find("m_ExitPopup").GetComponent<PopupControl>();
 		Transform window = popup.m_PopupObject.transform;
 		UISprite background = popup.m_PopupBG.GetComponent<UISprite>();
@@ -39,7 +32,7 @@ public class UITests
 	[Fact]
 	public void MiniPopupOkCallsBackAndCloses()
 	{
-		Lobby();
+		Fresh.Entered("Lobby");
 		MiniPopup mini = Object.FindObjectOfType<MiniPopup>();
 		int calls = 0;
 		mini.SetupPopup("Buy?", () => calls++);
@@ -58,7 +51,7 @@ public class UITests
 	[Fact]
 	public void MiniPopupNoClosesWithoutCallingBack()
 	{
-		Lobby();
+		Fresh.Entered("Lobby");
 		MiniPopup mini = Object.FindObjectOfType<MiniPopup>();
 		int calls = 0;
 		mini.SetupPopup("Buy?", () => calls++);
@@ -98,7 +91,7 @@ public class UITests
 	[Fact]
 	public void LobbySetStateFadesTheOldScreenOutAndTheNewOneIn()
 	{
-		Lobby();
+		Fresh.Entered("Lobby");
 		LobbyControl lobby = Object.FindObjectOfType<LobbyControl>();
 		UIPanel camp = lobby.m_UIPanelObject[0].GetComponent<UIPanel>(), map = lobby.m_UIPanelObject[1].GetComponent<UIPanel>();
 		Assert.Equal(1f, camp.alpha, 3);
