@@ -72,10 +72,7 @@ namespace UnityEngine
 		public void Stop() { m_Playing = null; }
 	}
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 	public class Texture2D : Texture { }
 
 	public class Shader : Object

@@ -27,14 +27,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static Object Instantiate(Object original) { return Instancer.Copy(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instancer.Copy(original);
-			GameObject go = copy as GameObject ?? ((Component)copy).gameObject;
-			go.transform.position = position;
-			go.transform.rotation = rotation;
-			return copy;
-		}
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj) PlayerLoop.Destroy(obj, t); }

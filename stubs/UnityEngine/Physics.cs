@@ -131,6 +131,5 @@ namespace UnityEngine
 			}
 			return hitInfo.collider != null;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.MaxValue); }
 	}
 }

@@ -40,9 +40,6 @@ namespace UnityEngine
 		static int loading;
 		static string pendingScene;
 
-		/// <summary>Called once in every frame, after the scripts, for the host's own per-frame work.</summary>
-		public static event Action FrameEnded;
-
 		/// <summary>The scene builders, by name; their order gives the scene indices.</summary>
 		public static void RegisterScene(string name, Action builder)
 		{
@@ -208,7 +205,6 @@ namespace UnityEngine
 				if (p.target is GameObject) DestroyNow((GameObject)p.target);
 				else if (p.target) DestroyComponent((Component)p.target);
 			}
-			if (FrameEnded != null) FrameEnded();
 			PlayerPrefs.Save();
 			if (pendingScene != null)
 			{
