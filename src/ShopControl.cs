@@ -578,16 +578,16 @@ public class ShopControl : MonoBehaviour
 		{
 			if (this.m_PilotPurchaseType == 0)
 			{
-				// Gold price per pilot, indexed by m_nSelectPilot, so it must keep six entries in
-				// pilot order.
+				// Gold price per pilot, indexed by m_nSelectPilot, the figures m_PilotLabel shows, so
+				// it must keep six entries in pilot order.
 				int[] array = new int[]
 				{
-					1100,
-					1100,
-					11000,
-					3300,
-					5500,
-					11000
+					3000,
+					50000,
+					500000,
+					100000,
+					200000,
+					450000
 				};
 				if (PlayerPrefs.GetInt("Gold") < array[this.m_nSelectPilot])
 				{

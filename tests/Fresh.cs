@@ -16,7 +16,7 @@ static class Fresh
 	public static Host.Runner Host(string scene, params string[] prefs)
 	{
 		Player();
-		File.WriteAllLines(PlayerPrefs.FilePath, System.Array.ConvertAll(prefs, p => p.Replace("=", "\ti\t")));
+		File.WriteAllLines(PlayerPrefs.FilePath, System.Array.ConvertAll(prefs, p => p.Replace("=", int.TryParse(p.Substring(p.IndexOf('=') + 1), out _) ? "\ti\t" : "\ts\t")));
 		Output = new StringWriter();
 		System.Console.SetOut(Output);
 		Host.Runner runner = new Host.Runner(Output);
@@ -24,10 +24,11 @@ static class Fresh
 		return runner;
 	}
 
-	/// <summary>The host at a scene, half a second in.</summary>
+	/// <summary>The host at a scene, half a second in, for a player past the first launch, which
+	/// gives 5 cubes.</summary>
 	public static Host.Runner Entered(string scene, params string[] prefs)
 	{
-		Host.Runner runner = Host(scene, prefs);
+		Host.Runner runner = Host(scene, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Prepend(prefs, "Cube=5")));
 		runner.Run("wait 0.5");
 		return runner;
 	}

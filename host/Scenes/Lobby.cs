@@ -30,9 +30,14 @@ namespace Host
 			mini.m_PopupLabel = Child<UILabel>(mini.m_PopupWindow.transform, "Label");
 			mini.m_PopupBTN = Many(mini.m_PopupWindow.transform, "Button", 3);
 
-			CampSelect(lobby);
-			StageSelect stage = StageSelect(root, lobby);
+			PopupControl gold = Popup(root, "GoldPopup"), mineral = Popup(root, "MineralPopup");
+			PopupControl shop = Shop(root, mini, gold, mineral);
+			CampSelect camp = CampSelect(lobby);
+			StageSelect stage = StageSelect(root, lobby, shop);
+			Garage(lobby, mini, camp.m_fxTransform, shop, stage.m_PopupOption, gold, mineral);
+			Items(lobby, gold);
 			BonusGame(lobby);
+			shop.GetComponent<ShopControl>().m_PopupGetCard = stage.m_PopupGetCard;
 
 			AndroidManager android = Child<AndroidManager>(null, "AndroidManager");
 			android.m_PopupGetCard = stage.m_PopupGetCard;
@@ -47,7 +52,7 @@ namespace Host
 			return button;
 		}
 
-		static void CampSelect(LobbyControl lobby)
+		static CampSelect CampSelect(LobbyControl lobby)
 		{
 			Transform screen = lobby.m_UIPanelObject[0].transform;
 			CampSelect camp = screen.gameObject.AddComponent<CampSelect>();
@@ -69,13 +74,15 @@ namespace Host
 			camp.m_fxTransform = Child(null, "TransformEffect");
 			Child(camp.m_fxTransform.transform, "Spark");
 			PlayerLoop.MakeAsset(camp.m_fxTransform);
+			return camp;
 		}
 
-		static StageSelect StageSelect(Transform root, LobbyControl lobby)
+		static StageSelect StageSelect(Transform root, LobbyControl lobby, PopupControl shop)
 		{
 			Transform screen = lobby.m_UIPanelObject[1].transform;
 			StageSelect stage = screen.gameObject.AddComponent<StageSelect>();
 			stage.m_LobbyControl = lobby;
+			stage.m_PopupShop = shop;
 			stage.m_MapPanel = Child<UIPanel>(screen, "Map");
 			stage.m_SelectMode = new GameObject[42];
 			stage.m_StageEffect = new GameObject[42];
