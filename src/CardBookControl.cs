@@ -21,12 +21,12 @@ public class CardBookControl : MonoBehaviour
 		for (int i = 0; i < PlayerPrefs.GetInt("Card"); i++)
 		{
 			int nCard = PlayerPrefs.GetInt("CardInventory" + i.ToString("000"));
-			if (nCard > 500000) nCard -= 500000;
-			if (nCard > 400000) nCard -= 400000;
-			if (nCard > 300000) nCard -= 300000;
-			if (nCard > 200000) nCard -= 200000;
-			if (nCard > 100000) nCard -= 100000;
-			if (nCard > 10000) nCard -= 10000;
+			if (nCard >= 500000) nCard -= 500000;
+			if (nCard >= 400000) nCard -= 400000;
+			if (nCard >= 300000) nCard -= 300000;
+			if (nCard >= 200000) nCard -= 200000;
+			if (nCard >= 100000) nCard -= 100000;
+			if (nCard >= 10000) nCard -= 10000;
 
 			// The shift uses the full card index, not index % 12, so it has to match the read in
 			// SetCardList. Past bit 31, C# masks the shift count.

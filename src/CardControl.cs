@@ -388,19 +388,19 @@ public class CardControl : MonoBehaviour {
 	public void SetCardList() {
 		m_nCardCount1 = m_nCardCount2 = 0;
 
-		// The first pass counts the two groups. A value above 10000 after the level is stripped
+		// The first pass counts the two groups. A value of 10000 or more after the level is stripped
 		// goes to list 1, and anything else goes to list 2.
 		for( int i=0; i<PlayerPrefs.GetInt("Card"); i++ ) {
 			int data = PlayerPrefs.GetInt( "CardInventory"+i.ToString("000") );
 			// These subtractions strip up to five 100000 steps of level. The chain only works
 			// because each level is exactly 100000 higher than the one before.
-			if( data > 500000 ) data -= 500000;
-			if( data > 400000 ) data -= 400000;
-			if( data > 300000 ) data -= 300000;
-			if( data > 200000 ) data -= 200000;
-			if( data > 100000 ) data -= 100000;
+			if( data >= 500000 ) data -= 500000;
+			if( data >= 400000 ) data -= 400000;
+			if( data >= 300000 ) data -= 300000;
+			if( data >= 200000 ) data -= 200000;
+			if( data >= 100000 ) data -= 100000;
 			
-			if( data > 10000 ) {
+			if( data >= 10000 ) {
 				m_nCardCount1++;
 			}
 			else {
@@ -421,27 +421,27 @@ public class CardControl : MonoBehaviour {
 			if( count1 < m_nCardCount1 ) {
 				int data = PlayerPrefs.GetInt( "CardInventory"+i.ToString("000") );
 				int equp = 0;
-				if( data > 500000 ) {
+				if( data >= 500000 ) {
 					data -= 500000;
 					equp = 5;
 				}
-				if( data > 400000 ) {
+				if( data >= 400000 ) {
 					data -= 400000;
 					equp = 4;
 				}
-				if( data > 300000 ) {
+				if( data >= 300000 ) {
 					data -= 300000;
 					equp = 3;
 				}
-				if( data > 200000 ) {
+				if( data >= 200000 ) {
 					data -= 200000;
 					equp = 2;
 				}
-				if( data > 100000 ) {
+				if( data >= 100000 ) {
 					data -= 100000;
 					equp = 1;
 				}
-				if( data > 10000 ) {
+				if( data >= 10000 ) {
 					// Only entries that fall within the current page of six are shown. count%6
 					// maps them to the six UI slots.
 					if( count1 >= m_nListPage1 && count1 < m_nListPage1 + 6 ) {
@@ -459,23 +459,23 @@ public class CardControl : MonoBehaviour {
 			if( count2 < m_nCardCount2 ) {
 				int data = PlayerPrefs.GetInt( "CardInventory"+i.ToString("000") );
 				int equp = 0;
-				if( data > 500000 ) {
+				if( data >= 500000 ) {
 					data -= 500000;
 					equp = 5;
 				}
-				if( data > 400000 ) {
+				if( data >= 400000 ) {
 					data -= 400000;
 					equp = 4;
 				}
-				if( data > 300000 ) {
+				if( data >= 300000 ) {
 					data -= 300000;
 					equp = 3;
 				}
-				if( data > 200000 ) {
+				if( data >= 200000 ) {
 					data -= 200000;
 					equp = 2;
 				}
-				if( data > 100000 ) {
+				if( data >= 100000 ) {
 					data -= 100000;
 					equp = 1;
 				}

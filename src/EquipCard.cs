@@ -87,27 +87,27 @@ public class EquipCard : MonoBehaviour {
 		
 		// The grade checks must run from highest to lowest so that each one strips only its own
 		// part before the equip flag is tested.
-		if(code > 500000) {
+		if(code >= 500000) {
 			code -= 500000;
 			grade = 5;
 		}
-		if(code > 400000) {
+		if(code >= 400000) {
 			code -= 400000;
 			grade = 4;
 		}
-		if(code > 300000) {
+		if(code >= 300000) {
 			code -= 300000;
 			grade = 3;
 		}
-		if(code > 200000) {
+		if(code >= 200000) {
 			code -= 200000;
 			grade = 2;
 		}
-		if(code > 100000) {
+		if(code >= 100000) {
 			code -= 100000;
 			grade = 1;
 		}
-		if(code > 10000) {
+		if(code >= 10000) {
 			equip = true;
 			code -= 10000;
 		}
@@ -171,27 +171,27 @@ public class EquipCard : MonoBehaviour {
 				
 				int grade = 0;
 				
-				if(code > 500000) {
+				if(code >= 500000) {
 					code -= 500000;
 					grade = 5;
 				}
-				if(code > 400000) {
+				if(code >= 400000) {
 					code -= 400000;
 					grade = 4;
 				}
-				if(code > 300000) {
+				if(code >= 300000) {
 					code -= 300000;
 					grade = 3;
 				}
-				if(code > 200000) {
+				if(code >= 200000) {
 					code -= 200000;
 					grade = 2;
 				}
-				if(code > 100000) {
+				if(code >= 100000) {
 					code -= 100000;
 					grade = 1;
 				}
-				if(code > 10000) {
+				if(code >= 10000) {
 					equip = true;
 					code -= 10000;
 				}
@@ -213,27 +213,27 @@ public class EquipCard : MonoBehaviour {
 			bool equip = false;
 			int grade = 0;
 			
-			if(code > 500000) {
+			if(code >= 500000) {
 				code -= 500000;
 				grade = 5;
 			}
-			if(code > 400000) {
+			if(code >= 400000) {
 				code -= 400000;
 				grade = 4;
 			}
-			if(code > 300000) {
+			if(code >= 300000) {
 				code -= 300000;
 				grade = 3;
 			}
-			if(code > 200000) {
+			if(code >= 200000) {
 				code -= 200000;
 				grade = 2;
 			}
-			if(code > 100000) {
+			if(code >= 100000) {
 				code -= 100000;
 				grade = 1;
 			}
-			if(code > 10000) {
+			if(code >= 10000) {
 				equip = true;
 				code -= 10000;
 			}

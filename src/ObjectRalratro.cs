@@ -201,12 +201,12 @@ public class ObjectRalratro : ObjectBase
 			// further 10000 marks the card as equipped, and the remainder is the card index. The
 			// checks must run from the largest to the smallest. Example: 310027 gives level 3,
 			// equipped, index 27.
-			if(nCardIndex > 500000)	{ nCardIndex -= 500000; nLevel = 5; }
-			if(nCardIndex > 400000)	{ nCardIndex -= 400000; nLevel = 4; }
-			if(nCardIndex > 300000)	{ nCardIndex -= 300000; nLevel = 3; }
-			if(nCardIndex > 200000)	{ nCardIndex -= 200000; nLevel = 2; }
-			if(nCardIndex > 100000)	{ nCardIndex -= 100000; nLevel = 1; }
-			if(nCardIndex > 10000)	{ bEquip = true; nCardIndex -= 10000; }
+			if(nCardIndex >= 500000)	{ nCardIndex -= 500000; nLevel = 5; }
+			if(nCardIndex >= 400000)	{ nCardIndex -= 400000; nLevel = 4; }
+			if(nCardIndex >= 300000)	{ nCardIndex -= 300000; nLevel = 3; }
+			if(nCardIndex >= 200000)	{ nCardIndex -= 200000; nLevel = 2; }
+			if(nCardIndex >= 100000)	{ nCardIndex -= 100000; nLevel = 1; }
+			if(nCardIndex >= 10000)	{ bEquip = true; nCardIndex -= 10000; }
 
 			// The card index divided by 12 is the owning character, and the index mod 4 picks the
 			// stat slot. Index 27 belongs to character 2 and fills slot 3 (armor).

@@ -259,27 +259,27 @@ public class RalratroSelect : MonoBehaviour {
 				// Card values stack a level in the hundred-thousands, a 10000 "in use" flag and a
 				// card type below that. The checks run from highest to lowest so each subtraction
 				// leaves the lower parts; e.g. 310026 gives level 3, in use, type 26.
-				if (CardTypeThousand > 500000) {
+				if (CardTypeThousand >= 500000) {
 					CardTypeThousand -= 500000;
 					m_iCharLevel = 5;
 				}
-				if (CardTypeThousand > 400000) {
+				if (CardTypeThousand >= 400000) {
 					CardTypeThousand -= 400000;
 					m_iCharLevel = 4;
 				}
-				if (CardTypeThousand > 300000) {
+				if (CardTypeThousand >= 300000) {
 					CardTypeThousand -= 300000;
 					m_iCharLevel = 3;
 				}
-				if (CardTypeThousand > 200000) {
+				if (CardTypeThousand >= 200000) {
 					CardTypeThousand -= 200000;
 					m_iCharLevel = 2;
 				}
-				if (CardTypeThousand > 100000) {
+				if (CardTypeThousand >= 100000) {
 					CardTypeThousand -= 100000;
 					m_iCharLevel = 1;
 				}
-				if (CardTypeThousand > 10000) {
+				if (CardTypeThousand >= 10000) {
 					bUse = true;
 					CardTypeThousand -= 10000;
 				}

@@ -7,7 +7,7 @@ namespace Host
 		/// <summary>The garage (lobby screen 2): the 20 Mecanimals with their robot and vehicle models
 		/// and list icons, grade buttons "0".."2", colour buttons, stat labels and gauges, and the
 		/// pilot tab (tabs "Tab0", "Tab1").</summary>
-		static RalratroSelect Garage(LobbyControl lobby, MiniPopup mini, GameObject fxTransform, PopupControl shop, PopupControl option, PopupControl gold, PopupControl mineral)
+		static RalratroSelect Garage(LobbyControl lobby, MiniPopup mini, GameObject fxTransform, PopupControl shop, PopupControl option, PopupControl gold, PopupControl mineral, GameObject card)
 		{
 			Transform screen = lobby.m_UIPanelObject[2].transform;
 			RalratroSelect garage = screen.gameObject.AddComponent<RalratroSelect>();
@@ -75,6 +75,8 @@ namespace Host
 			garage.m_PilotSprite = Many<UISprite>(pilots, "PilotSprite", 2);
 			garage.m_PilotLabel = Many<UILabel>(pilots, "PilotLabel", 5);
 			garage.m_SelectPilotBTN = Button(pilots, "SelectPilotButton");
+			garage.m_PopupCardControl = CardScreen(screen.root, card, gold, mineral);
+			garage.m_PopupEquip = EquipScreen(screen.root, garage);
 			return Fill(garage);
 		}
 

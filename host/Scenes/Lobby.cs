@@ -32,9 +32,11 @@ namespace Host
 
 			PopupControl gold = Popup(root, "GoldPopup"), mineral = Popup(root, "MineralPopup");
 			PopupControl shop = Shop(root, mini, gold, mineral);
+			GameObject card = CardPrefab();
+			PopupControl getCard = PackReveal(root, lobby, card);
 			CampSelect camp = CampSelect(lobby);
-			StageSelect stage = StageSelect(root, lobby, shop);
-			Garage(lobby, mini, camp.m_fxTransform, shop, stage.m_PopupOption, gold, mineral);
+			StageSelect stage = StageSelect(root, lobby, shop, getCard);
+			Garage(lobby, mini, camp.m_fxTransform, shop, stage.m_PopupOption, gold, mineral, card);
 			Items(lobby, gold);
 			BonusGame(lobby);
 			shop.GetComponent<ShopControl>().m_PopupGetCard = stage.m_PopupGetCard;
@@ -77,12 +79,13 @@ namespace Host
 			return camp;
 		}
 
-		static StageSelect StageSelect(Transform root, LobbyControl lobby, PopupControl shop)
+		static StageSelect StageSelect(Transform root, LobbyControl lobby, PopupControl shop, PopupControl getCard)
 		{
 			Transform screen = lobby.m_UIPanelObject[1].transform;
 			StageSelect stage = screen.gameObject.AddComponent<StageSelect>();
 			stage.m_LobbyControl = lobby;
 			stage.m_PopupShop = shop;
+			stage.m_PopupGetCard = getCard;
 			stage.m_MapPanel = Child<UIPanel>(screen, "Map");
 			stage.m_SelectMode = new GameObject[42];
 			stage.m_StageEffect = new GameObject[42];
