@@ -14,6 +14,8 @@ namespace Host
 			PlayerLoop.RegisterScene("Logo", Logo);
 			PlayerLoop.RegisterScene("Title", Title);
 			PlayerLoop.RegisterScene("Lobby", Lobby);
+			PlayerLoop.RegisterScene("MapB", Race);
+			PlayerLoop.RegisterScene("MapA", Race);
 		}
 
 		public static List<GameObject> Active() { return PlayerLoop.SceneObjects().FindAll(go => go.activeInHierarchy); }

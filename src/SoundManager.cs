@@ -2,13 +2,14 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Named indices into SoundManager.m_SoundList, after the last numbered index the scripts use (140).
+/// Named indices into SoundManager.m_SoundList, after the last numbered index the scripts use (149,
+/// the last of the crash sounds at 140 + ralratro).
 /// </summary>
 public enum ESOUND
 {
-	SOUND_GAME11 = 141,
-	SOUND_GAME12 = 142,
-	SOUND_CAR_HORN = 143
+	SOUND_GAME11 = 150,
+	SOUND_GAME12 = 151,
+	SOUND_CAR_HORN = 152
 }
 
 public class SoundManager : Singleton<SoundManager>

@@ -154,7 +154,8 @@ public class GarageTests
 		Assert.True(Open("GoldPopup"));
 		Assert.Equal(500, PlayerPrefs.GetInt("Gold"));
 
-		Assert.Contains("Level 'MapB'", host.Run("send ItemSelect NextStep ItemNextButton", "wait 1.6"));
+		host.Run("send ItemSelect NextStep ItemNextButton", "wait 1.6");
+		Assert.Equal("MapB", PlayerLoop.loadedScene);
 		Assert.Equal(4, PlayerPrefs.GetInt("Cube"));
 		int[] icons = Singleton<RalratroData>.Instance.m_nInstantIcon;
 		for (int i = 0; i < 3; i++) Assert.Equal(won[2 - i], "lobyscene_lucky_" + icons[i].ToString("000"));
