@@ -1,12 +1,13 @@
 using System.IO;
 using UnityEngine;
 
-/// <summary>A new player for each test: no objects, and PlayerPrefs in a new empty file.</summary>
+/// <summary>A new player for each test: no objects, signed out, and PlayerPrefs in a new empty file.</summary>
 static class Fresh
 {
 	public static void Player()
 	{
 		PlayerLoop.Reset();
+		FB.Logout();
 		PlayerPrefs.FilePath = Path.GetTempFileName();
 		File.Delete(PlayerPrefs.FilePath);
 		PlayerPrefs.Reload();

@@ -5,8 +5,8 @@ namespace Host
 	public static partial class Scenes
 	{
 		/// <summary>The garage (lobby screen 2): the 20 Mecanimals with their robot and vehicle models
-		/// and list icons, grade buttons "0".."2", colour buttons, stat labels and gauges, and the
-		/// pilot tab (tabs "Tab0", "Tab1").</summary>
+		/// and list icons, grade buttons "0".."2", colour buttons, stat labels and gauges, the pilot tab
+		/// (tabs "Tab0", "Tab1") and the ranking bar with the friends' rows.</summary>
 		static RalratroSelect Garage(LobbyControl lobby, MiniPopup mini, GameObject fxTransform, PopupControl shop, PopupControl option, PopupControl gold, PopupControl mineral, GameObject card)
 		{
 			Transform screen = lobby.m_UIPanelObject[2].transform;
@@ -75,6 +75,15 @@ namespace Host
 			garage.m_PilotSprite = Many<UISprite>(pilots, "PilotSprite", 2);
 			garage.m_PilotLabel = Many<UILabel>(pilots, "PilotLabel", 5);
 			garage.m_SelectPilotBTN = Button(pilots, "SelectPilotButton");
+			garage.m_RankBottomBar = Child(screen, "RankBottomBar");
+			GameObject row = Child<UIFriendUnitForRank>(null, "FriendRow").gameObject;
+			UIFriendUnitForRank unit = row.GetComponent<UIFriendUnitForRank>();
+			unit.mRankLabel = Child<UILabel>(row.transform, "Rank");
+			unit.mProfileNameLabel = Child<UILabel>(row.transform, "Name");
+			unit.mScoreLabel = Child<UILabel>(row.transform, "Score");
+			unit.mProfilePicture = Child<UITexture>(row.transform, "Picture");
+			PlayerLoop.MakeAsset(row);
+			Child<UIFriendsRank>(garage.m_RankBottomBar.transform, "FriendsRank").mFriendUnitForRankPrefab = row;
 			garage.m_PopupCardControl = CardScreen(screen.root, card, gold, mineral);
 			garage.m_PopupEquip = EquipScreen(screen.root, garage);
 			return Fill(garage);

@@ -11,6 +11,8 @@ namespace Host
 		{
 			Sound();
 			Child<TweenManager>(null, "TweenManager");
+			// The one the scripts find, kept from an earlier scene or made here.
+			Singleton<FacebookManager>.Instance.name = "FacebookManager";
 			Transform root = UIRoot();
 			LobbyControl lobby = Child<LobbyControl>(root, "LobbyControl");
 			lobby.m_BGM = Music(lobby.transform, "BGM");
@@ -86,6 +88,8 @@ namespace Host
 			stage.m_LobbyControl = lobby;
 			stage.m_PopupShop = shop;
 			stage.m_PopupGetCard = getCard;
+			stage.m_PopupFB = Popup(root, "FBPopup");
+			Button(stage.m_PopupFB.m_PopupObject.transform, "LoginButton");
 			stage.m_MapPanel = Child<UIPanel>(screen, "Map");
 			stage.m_SelectMode = new GameObject[42];
 			stage.m_StageEffect = new GameObject[42];

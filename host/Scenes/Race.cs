@@ -20,6 +20,7 @@ namespace Host
 		{
 			Sound();
 			Child<TweenManager>(null, "TweenManager");
+			Singleton<FacebookManager>.Instance.name = "FacebookManager";
 			Transform root = UIRoot();
 			root.localPosition = new Vector3(0f, 1000f, 0f);
 			GameObject card = CardPrefab();

@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK (FB, FBResult, Facebook.HttpMethod, Facebook.MiniJSON): a plain
 // local sign-in. FB.Login signs in the first player of the file named by the GAME_FB_PLAYERS
-// setting (default facebook.txt; lines "id,name[,score]"), the other lines being the friends.
-// FB.API answers the Graph paths the game asks from this state; anything else answers an error.
+// setting (default the facebook.txt shipped beside this file; lines "id,name[,score]"), the other
+// lines being the friends, and answers half a second later, as the login dialog would. FB.API answers
+// the Graph paths the game asks from this state; anything else answers an error.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,7 +73,7 @@ public static class FB
 		{
 			if (players != null) return players;
 			players = new List<Player>();
-			string file = Environment.GetEnvironmentVariable("GAME_FB_PLAYERS") ?? "facebook.txt";
+			string file = Environment.GetEnvironmentVariable("GAME_FB_PLAYERS") ?? Path.Combine(AppContext.BaseDirectory, "facebook.txt");
 			if (File.Exists(file))
 				foreach (string line in File.ReadAllLines(file))
 				{
@@ -92,9 +93,24 @@ public static class FB
 
 	public static void Login(string scope, FacebookDelegate callback = null)
 	{
-		if (Players.Count > 0) FB.scope = scope;
-		if (callback != null) callback(IsLoggedIn ? new FBResult(Json.Serialize(new Dictionary<string, object> { { "user_id", UserId } }))
-			: new FBResult("", "no player to sign in"));
+		new UnityEngine.GameObject("[Facebook login]").AddComponent<LoginDialog>().Open(scope, callback);
+	}
+
+	/// <summary>Signs the player in and answers half a second after the login was asked.</summary>
+	class LoginDialog : UnityEngine.MonoBehaviour
+	{
+		string asked;
+		FacebookDelegate callback;
+		float opened;
+		public void Open(string scope, FacebookDelegate callback) { asked = scope; this.callback = callback; opened = UnityEngine.Time.time; }
+		void Update()
+		{
+			if (UnityEngine.Time.time - opened < 0.5f) return;
+			if (Players.Count > 0) scope = asked;
+			if (callback != null) callback(IsLoggedIn ? new FBResult(Json.Serialize(new Dictionary<string, object> { { "user_id", UserId } }))
+				: new FBResult("", "no player to sign in"));
+			Destroy(gameObject);
+		}
 	}
 
 	public static void Logout() { scope = null; }
