@@ -237,8 +237,9 @@ public class EventControl : MonoBehaviour {
 			// count as the next slot and then increments it, so the order matters.
 			int id = Random.Range(0, 192);
 			PlayerPrefs.SetInt("CardInventory" + PlayerPrefs.GetInt("Card").ToString("000"), id);
-			// CardBook keeps one bit per card (id % 12) for each ralratro (id / 12).
-			PlayerPrefs.SetInt("CardBook" + (id / 12).ToString("000"), 1 <<(id % 12) | PlayerPrefs.GetInt("CardBook" + (id / 12).ToString("000")));
+			// CardBook keeps one bit per card, 1 << id, under its ralratro (id / 12), as GetCard and
+			// CardControl write it.
+			PlayerPrefs.SetInt("CardBook" + (id / 12).ToString("000"), 1 <<id | PlayerPrefs.GetInt("CardBook" + (id / 12).ToString("000")));
 			PlayerPrefs.SetInt("Card", PlayerPrefs.GetInt("Card") + 1);
 			m_CardItem[i].SetCard(id / 12, id % 4, (id / 4)%3, 0, false, true);
 			m_CardItem[i].SetEffect(2);
@@ -247,7 +248,7 @@ public class EventControl : MonoBehaviour {
 		// 메카니멀 1장
 		int select2 = Random.Range(0, 12);
 		PlayerPrefs.SetInt("CardInventory" + PlayerPrefs.GetInt("Card").ToString("000"), select2 + m_nSelectRalratro * 12);
-		PlayerPrefs.SetInt("CardBook" + m_nSelectRalratro.ToString("000"), 1 <<((select2 + m_nSelectRalratro * 12) % 12) | PlayerPrefs.GetInt("CardBook" + m_nSelectRalratro.ToString("000")));
+		PlayerPrefs.SetInt("CardBook" + m_nSelectRalratro.ToString("000"), 1 <<(select2 + m_nSelectRalratro * 12) | PlayerPrefs.GetInt("CardBook" + m_nSelectRalratro.ToString("000")));
 		PlayerPrefs.SetInt("Card", PlayerPrefs.GetInt("Card") + 1);
 		m_CardItem[2].SetCard(m_nSelectRalratro, select2 % 4, (select2 / 4) % 3, 0, false, true);
 		m_CardItem[2].SetEffect(2);
@@ -265,7 +266,7 @@ public class EventControl : MonoBehaviour {
 			int select3 = Random.Range(0, 4);
 			// The +8 offset gives (code/4)%3 = 2, the tier shown on the revealed card.
 			PlayerPrefs.SetInt("CardInventory" + PlayerPrefs.GetInt("Card").ToString("000"), select3 + m_nSelectRalratro * 12 + 8);
-			PlayerPrefs.SetInt("CardBook" + m_nSelectRalratro.ToString("000"), 1 <<((select3 + m_nSelectRalratro * 12 + 8) % 12) | PlayerPrefs.GetInt("CardBook" + m_nSelectRalratro.ToString("000")));
+			PlayerPrefs.SetInt("CardBook" + m_nSelectRalratro.ToString("000"), 1 <<(select3 + m_nSelectRalratro * 12 + 8) | PlayerPrefs.GetInt("CardBook" + m_nSelectRalratro.ToString("000")));
 			PlayerPrefs.SetInt("Card", PlayerPrefs.GetInt("Card") + 1);
 			m_CardItem[3].SetCard(m_nSelectRalratro, select3 % 4, 2, 0, false, true);
 			m_CardItem[3].SetEffect(2);

@@ -110,6 +110,7 @@ public class LogoControl : MonoBehaviour
 		// starts after playback.
 		Handheld.PlayFullScreenMovie("14inter_ci_landscap.mp4",Color.black, FullScreenMovieControlMode.Hidden);
 		
+		StartCoroutine(VersionCheck());
 		StartCoroutine(LoadTitle(4f));
 	}
 	

@@ -8,6 +8,11 @@ static class Fresh
 	{
 		PlayerLoop.Reset();
 		FB.Logout();
+		// What a new run of the program starts with: the downloader's state and versions are static.
+		typeof(AssetBundleDownloader).GetField("m_eLoadAssetState", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+			.SetValue(null, AssetBundleDownloader.eLOAD_ASSET_STATE.LOAD_ASSET_STATE_DOWNLOAD_VERSION_FILE);
+		AssetBundleManager.assetbundleVersion.Clear();
+		AssetBundleManager.assetbundleCategory.Clear();
 		PlayerPrefs.FilePath = Path.GetTempFileName();
 		File.Delete(PlayerPrefs.FilePath);
 		PlayerPrefs.Reload();

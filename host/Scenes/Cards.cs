@@ -101,5 +101,40 @@ namespace Host
 			reveal.m_EffectReward.GetComponent<UISprite>().alpha = 0f;
 			return popup;
 		}
+
+		/// <summary>The coupon event, on the popup the stage map opens: the 20 Mecanimals to choose from,
+		/// "Meca0".."Meca19" with their owned and selected marks, the S-grade info and gauges, the four
+		/// cards it deals, the car and the GetRalratro and Finish buttons. Its garage is set once the
+		/// garage is built.</summary>
+		static EventControl CouponEvent(Transform root, LobbyControl lobby, GameObject prefab)
+		{
+			PopupControl popup = Popup(root, "EventPopup");
+			Transform window = popup.m_PopupObject.transform;
+			EventControl coupon = popup.gameObject.AddComponent<EventControl>();
+			coupon.m_LobbyControl = lobby;
+			coupon.m_CardPrefab = prefab;
+			coupon.m_CardItem = new CardItem[4];
+			coupon.m_EventItem = new EventItem[20];
+			for (int i = 0; i < 20; i++)
+			{
+				EventItem item = Button(window, "Meca" + i).AddComponent<EventItem>();
+				item.m_MecaHold = Child<UISprite>(item.transform, "Hold").gameObject;
+				item.m_MecaHold.GetComponent<UISprite>().spriteName = "event_meca_hold";
+				item.m_SelectFrame = Child<UISprite>(item.transform, "Selected").gameObject;
+				item.m_SelectFrame.GetComponent<UISprite>().spriteName = "event_meca_select";
+				coupon.m_EventItem[i] = item;
+			}
+			coupon.m_RightInfo = Many<UILabel>(window, "RightInfo", 6);
+			coupon.m_StatusGage = Many<UISprite>(window, "StatusGage", 4);
+			coupon.m_InfoLabel = Many<UILabel>(window, "Info", 2);
+			coupon.m_EffectReward = Child<UISprite>(window, "EffectReward").gameObject;
+			coupon.m_SelectBTN = Button(window, "GetRalratroButton");
+			coupon.m_FinishBTN = Button(window, "EventFinishButton");
+			coupon.m_Car = Child<UISprite>(window, "Car").gameObject;
+			coupon.m_Car.GetComponent<UISprite>().spriteName = "getcard_car";
+			coupon.m_MiddleL = Child(window, "MiddleL");
+			coupon.m_MiddleR = Child(window, "MiddleR");
+			return coupon;
+		}
 	}
 }

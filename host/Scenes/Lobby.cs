@@ -36,9 +36,10 @@ namespace Host
 			PopupControl shop = Shop(root, mini, gold, mineral);
 			GameObject card = CardPrefab();
 			PopupControl getCard = PackReveal(root, lobby, card);
+			EventControl coupon = CouponEvent(root, lobby, card);
 			CampSelect camp = CampSelect(lobby);
-			StageSelect stage = StageSelect(root, lobby, shop, getCard);
-			Garage(lobby, mini, camp.m_fxTransform, shop, stage.m_PopupOption, gold, mineral, card);
+			StageSelect stage = StageSelect(root, lobby, shop, getCard, coupon.GetComponent<PopupControl>());
+			coupon.m_RalratroSelect = Garage(lobby, mini, camp.m_fxTransform, shop, stage.m_PopupOption, gold, mineral, card);
 			Items(lobby, gold);
 			BonusGame(lobby);
 			shop.GetComponent<ShopControl>().m_PopupGetCard = stage.m_PopupGetCard;
@@ -81,13 +82,14 @@ namespace Host
 			return camp;
 		}
 
-		static StageSelect StageSelect(Transform root, LobbyControl lobby, PopupControl shop, PopupControl getCard)
+		static StageSelect StageSelect(Transform root, LobbyControl lobby, PopupControl shop, PopupControl getCard, PopupControl couponEvent)
 		{
 			Transform screen = lobby.m_UIPanelObject[1].transform;
 			StageSelect stage = screen.gameObject.AddComponent<StageSelect>();
 			stage.m_LobbyControl = lobby;
 			stage.m_PopupShop = shop;
 			stage.m_PopupGetCard = getCard;
+			stage.m_PopupEvent = couponEvent;
 			stage.m_PopupFB = Popup(root, "FBPopup");
 			Button(stage.m_PopupFB.m_PopupObject.transform, "LoginButton");
 			stage.m_MapPanel = Child<UIPanel>(screen, "Map");
@@ -140,8 +142,11 @@ namespace Host
 			Fill(stage.m_TutorialPopup.gameObject.AddComponent<TutorialControl>(), stage.m_TutorialPopup.m_PopupObject.transform);
 			stage.m_PopupBook = Popup(root, "BookPopup");
 			CardBook(stage.m_PopupBook);
-			stage.m_CodeInput = Many<UIInput>(root, "Code", 4);
-			stage.m_RewardSprite = Many<UISprite>(root, "CouponReward", 2);
+			stage.m_PopupCoupon = Popup(root, "CouponPopup");
+			stage.m_CodeInput = Many<UIInput>(stage.m_PopupCoupon.m_PopupObject.transform, "Code", 4);
+			stage.m_PopupResult = Popup(root, "CouponResultPopup");
+			stage.m_ResultCoupon = Child<UILabel>(stage.m_PopupResult.m_PopupObject.transform, "Result");
+			stage.m_RewardSprite = Many<UISprite>(stage.m_PopupResult.m_PopupObject.transform, "CouponReward", 2);
 			stage.m_StageInfo = Info<StageInfo>(root, "StageInfo");
 			stage.m_StageInfo.m_ScoreLimit = Many<UILabel>(stage.m_StageInfo.transform, "ScoreLimit", 3);
 			stage.m_StageInfo.m_RewardList = Many<UILabel>(stage.m_StageInfo.transform, "Reward", 3);

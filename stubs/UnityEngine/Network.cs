@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's WWW, WWWForm, AssetBundle and Caching: real HTTP for http URLs
 // (form fields posted), files for file URLs. The GAME_SERVER setting (default 127.0.0.1:8282) is
-// where the game's own host names (*.example) point; no other address is ever called.
+// where the game's two host names, game.example and coupon.game.example, point: the game-server
+// stand-in listens there. Any other host is refused; no other address is ever called.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,7 +55,7 @@ namespace UnityEngine
 		{
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || uri.Scheme != "http") return url;
-			if (!uri.Host.EndsWith(".example")) return null;
+			if (uri.Host != "game.example" && uri.Host != "coupon.game.example") return null;
 			string server = Environment.GetEnvironmentVariable("GAME_SERVER") ?? "127.0.0.1:8282";
 			return "http://" + server + uri.PathAndQuery;
 		}
@@ -82,7 +83,9 @@ namespace UnityEngine
 			return www;
 		}
 
-		public bool isDone { get { return m_Task.IsCompleted; } }
+		/// <summary>The request is finished within the frame that asks, so a download takes a frame
+		/// of game time whatever it takes on the wire.</summary>
+		public bool isDone { get { ((IAsyncResult)m_Task).AsyncWaitHandle.WaitOne(client.Timeout); return m_Task.IsCompleted; } }
 		public float progress { get { return m_Task.IsCompleted ? 1f : 0f; } }
 		public string error
 		{
