@@ -16,6 +16,8 @@ namespace Host
 			PlayerLoop.RegisterScene("Lobby", Lobby);
 			PlayerLoop.RegisterScene("MapB", Race);
 			PlayerLoop.RegisterScene("MapA", Race);
+			PlayerLoop.RegisterScene("SelectGame", SelectGame);
+			PlayerLoop.RegisterScene("LobbyOld", LobbyOld);
 		}
 
 		public static List<GameObject> Active() { return PlayerLoop.SceneObjects().FindAll(go => go.activeInHierarchy); }

@@ -75,6 +75,8 @@ namespace Host
 			garage.m_PilotSprite = Many<UISprite>(pilots, "PilotSprite", 2);
 			garage.m_PilotLabel = Many<UILabel>(pilots, "PilotLabel", 5);
 			garage.m_SelectPilotBTN = Button(pilots, "SelectPilotButton");
+			garage.m_ModeName = Child<UILabel>(screen, "ModeName");
+			garage.m_ModeName.gameObject.AddComponent<UpperCase>();
 			garage.m_RankBottomBar = Child(screen, "RankBottomBar");
 			GameObject row = Child<UIFriendUnitForRank>(null, "FriendRow").gameObject;
 			UIFriendUnitForRank unit = row.GetComponent<UIFriendUnitForRank>();

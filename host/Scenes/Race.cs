@@ -181,6 +181,7 @@ namespace Host
 			type.GetField("m_Vehicle").SetValue(car, vehicle);
 			type.GetField("m_Robot").SetValue(car, robot);
 			GameObject trail = Child(car.transform, "SpeedTrail");
+			trail.AddComponent<SetRotation>();
 			trail.SetActive(false);
 			type.GetField("m_fxSpeedTrail").SetValue(car, trail);
 			AudioSource engine = Child<AudioSource>(car.transform, "Engine");

@@ -14,6 +14,9 @@ namespace Host
 			title.m_Popup = Popup(root, "VersionPopup");
 			title.m_Popup.m_PopupObject.AddComponent<UILabel>().text = "New version";
 			title.m_BGM = Music(title.transform, "BGM");
+			UITexture sky = Child<UITexture>(root, "Background");
+			sky.mainTexture = new Texture2D { name = "title_background" };
+			sky.gameObject.AddComponent<TextureUV>().m_fScrollX = 0.05f;
 			title.m_Button = new GameObject[0];
 			GameObject terms = Child<UISprite>(root, "TermsPopup").gameObject;
 			terms.GetComponent<UISprite>().alpha = 0f;
