@@ -67,7 +67,7 @@ public class DeveloperTests
 
 		host = Fresh.Entered("MapB", "Ralratro=0");
 		ObjectRalratro racer = Singleton<GameManager>.Instance.m_ObjectRalratro;
-		typeof(ObjectBase).GetField("m_fSpeed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(racer, 300f);
+		RaceTests.Set("m_fSpeed", 300f);
 		racer.transform.localRotation = Quaternion.Euler(0f, 20f, 0f);
 		host.Run("wait 0.04");
 		Transform trail = racer.m_fxSpeedTrail.transform;

@@ -96,9 +96,8 @@ public class FacebookTests
 		Assert.True(UnityEngine.Object.FindObjectOfType<RalratroSelect>().m_NoneBottomBar.activeSelf);
 		host.Run("send RalratroSelect BackStep", "wait 0.5", "send StageSelect FBPopupOn", "send FacebookManager Login LoginButton", "wait 0.6",
 			"send StageSelect SetRankignMode", "wait 0.5", "send RalratroSelect StartGame ReadyButton", "wait 0.5", "send ItemSelect NextStep ItemNextButton", "wait 2", "wait 6");
-		ObjectRalratro car = Singleton<GameManager>.Instance.m_ObjectRalratro;
-		typeof(ObjectRalratro).GetField("m_nScoreRanking", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(car, 4000);
-		car.m_fPlayTime = -1f;
+		RaceTests.Set("m_nScoreRanking", 4000);
+		Singleton<GameManager>.Instance.m_ObjectRalratro.m_fPlayTime = -1f;
 		host.Run("wait 3");
 		int best = PlayerPrefs.GetInt("RankingScore");
 		Assert.True(best >= 4000);

@@ -58,7 +58,7 @@ public class RaceTests
 	}
 
 	/// <summary>Sets a counter or setting of the Mecanimal's, public or not, as the race would.</summary>
-	static void Set(string field, object value)
+	internal static void Set(string field, object value)
 	{
 		System.Reflection.FieldInfo f = typeof(ObjectRalratro).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
 			?? typeof(ObjectBase).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);

@@ -31,8 +31,7 @@ namespace Host
 			cards.m_PopupGold = gold;
 			cards.m_PopupMineral = mineral;
 			cards.m_CardPrefab = prefab;
-			cards.m_TabImage = new UISprite[3];
-			for (int i = 0; i < 3; i++) cards.m_TabImage[i] = Button(window, "Tab" + i).GetComponent<UISprite>();
+			cards.m_TabImage = Buttons(window, "Tab", 3);
 			cards.m_TabObject = Many(window, "CardPage", 3);
 			cards.m_CardItem1 = new CardItem[6];
 			cards.m_CardItem2 = new CardItem[6];

@@ -19,10 +19,8 @@ namespace Host
 			SelectGame select = Child<SelectGame>(root, "SelectGame");
 			select.m_Button1 = Button(select.transform, "ButtonA").GetComponent<UISprite>();
 			select.m_Button2 = Button(select.transform, "ButtonB").GetComponent<UISprite>();
-			select.m_ModeButton = new UISprite[7];
-			for (int i = 0; i < 7; i++) select.m_ModeButton[i] = Button(Child(select.transform, "Modes").transform, i.ToString()).GetComponent<UISprite>();
-			select.m_RalratroButton = new UISprite[60];
-			for (int i = 0; i < 60; i++) select.m_RalratroButton[i] = Button(Child(select.transform, "Mecanimals").transform, i.ToString()).GetComponent<UISprite>();
+			select.m_ModeButton = Buttons(Child(select.transform, "Modes").transform, "", 7);
+			select.m_RalratroButton = Buttons(Child(select.transform, "Mecanimals").transform, "", 60);
 
 			PlayerControl car = Model(null, "PrototypeCar", new Vector3(0.9f, 0.3f, 0.4f)).AddComponent<PlayerControl>();
 			car.m_bIsPlayer = true;

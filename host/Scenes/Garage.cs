@@ -33,11 +33,10 @@ namespace Host
 				garage.RalratroListIcon[i].GetComponent<UISprite>().spriteName = "mecascene_icon_" + i;
 				Child<UISprite>(garage.RalratroListIcon[i].transform, "Highlight").spriteName = "mecascene_icon_select";
 			}
-			garage.m_GradeIcon = new UISprite[3];
+			garage.m_GradeIcon = Buttons(Child(screen, "Grade").transform, "", 3);
 			garage.m_GradeLock = new UISprite[3];
 			for (int i = 0; i < 3; i++)
 			{
-				garage.m_GradeIcon[i] = Button(Child(screen, "Grade").transform, i.ToString()).GetComponent<UISprite>();
 				garage.m_GradeLock[i] = Child<UISprite>(garage.m_GradeIcon[i].transform, "Lock");
 				garage.m_GradeLock[i].spriteName = "mecascene_grade_lock";
 			}
@@ -69,7 +68,7 @@ namespace Host
 			garage.m_TutorialImage.GetComponent<UISprite>().spriteName = "tutorial_garage";
 			garage.m_TutorialImage.GetComponent<UISprite>().alpha = 0f;
 			garage.m_TutorialImage.transform.localScale = Vector3.zero;
-			garage.m_TapSprite = new[] { Button(screen, "Tab0").GetComponent<UISprite>(), Button(screen, "Tab1").GetComponent<UISprite>() };
+			garage.m_TapSprite = Buttons(screen, "Tab", 2);
 			garage.m_TapObject = Many(screen, "GaragePage", 2);
 			Transform pilots = garage.m_TapObject[1].transform;
 			garage.m_PilotSprite = Many<UISprite>(pilots, "PilotSprite", 2);
@@ -143,8 +142,7 @@ namespace Host
 			shop.m_MiniPopup = mini;
 			shop.m_PopupGold = gold;
 			shop.m_PopupMineral = mineral;
-			shop.m_TapSprite = new UISprite[6];
-			for (int i = 0; i < 6; i++) shop.m_TapSprite[i] = Button(window, "Tab" + i).GetComponent<UISprite>();
+			shop.m_TapSprite = Buttons(window, "Tab", 6);
 			shop.m_TapObject = Many(window, "Page", 3);
 			shop.m_ListSprite = new UISprite[4];
 			shop.m_SelectItem = new UISprite[4];

@@ -57,6 +57,14 @@ namespace Host
 			return button;
 		}
 
+		/// <summary>Count buttons named by the prefix and their index, and their sprites.</summary>
+		static UISprite[] Buttons(Transform parent, string prefix, int count)
+		{
+			UISprite[] made = new UISprite[count];
+			for (int i = 0; i < count; i++) made[i] = Button(parent, prefix + i).GetComponent<UISprite>();
+			return made;
+		}
+
 		static CampSelect CampSelect(LobbyControl lobby)
 		{
 			Transform screen = lobby.m_UIPanelObject[0].transform;
@@ -129,12 +137,8 @@ namespace Host
 			stage.m_PopupOption = Popup(root, "OptionPopup");
 			OptionControl option = stage.m_PopupOption.gameObject.AddComponent<OptionControl>();
 			option.m_BGM = lobby.m_BGM;
-			option.m_CheckBox = new UISprite[4];
-			for (int i = 0; i < 4; i++)
-			{
-				option.m_CheckBox[i] = Button(stage.m_PopupOption.m_PopupObject.transform, "Option" + i).GetComponent<UISprite>();
-				option.m_CheckBox[i].spriteName = "check";
-			}
+			option.m_CheckBox = Buttons(stage.m_PopupOption.m_PopupObject.transform, "Option", 4);
+			foreach (UISprite box in option.m_CheckBox) box.spriteName = "check";
 			option.m_LogOut = Button(stage.m_PopupOption.m_PopupObject.transform, "LogOut").GetComponent<UISprite>();
 			option.m_LogOut.gameObject.AddComponent<UIButtonColor>();
 			option.m_FaceBookInfo = Child<UILabel>(stage.m_PopupOption.m_PopupObject.transform, "FaceBookInfo");

@@ -116,7 +116,7 @@ namespace Host
 			ObjectRival rival = Child<ObjectRival>(null, "Rival");
 			Drivable(rival, effects);
 
-			Hud(root, card, mineral);
+			Hud(root);
 			ObjectRalratro first = null;
 			for (int i = 0; i < 20; i++)
 			{
@@ -130,7 +130,7 @@ namespace Host
 				shadow.GetComponent<ShadowControl>().m_Target = car.transform;
 				car.m_TeroShadow = shadow.AddComponent<TweenScale>();
 				car.m_TeroShadow.enabled = false;
-				if (first == null) HudOf(car, root, rival);
+				if (first == null) HudOf(car, root, rival, goal.transform, card, mineral);
 				else foreach (string field in SharedHud) typeof(ObjectRalratro).GetField(field).SetValue(car, typeof(ObjectRalratro).GetField(field).GetValue(first));
 				first = first ?? car;
 			}
@@ -192,7 +192,9 @@ namespace Host
 				if (f.Name.StartsWith("m_fx") && f.GetValue(car) == null) f.SetValue(car, Effect(effects, f.Name));
 		}
 
-		static GameUIManager Hud(Transform root, GameObject card, PopupControl mineral)
+		/// <summary>The HUD's own parts: the start count, the steering buttons, the last seconds' count
+		/// and the frame rate.</summary>
+		static void Hud(Transform root)
 		{
 			GameUIManager ui = Child<GameUIManager>(root, "GameUIManager");
 			ui.m_StartCount = new GameObject[4];
@@ -211,22 +213,19 @@ namespace Host
 			}
 			Child<UISprite>(root, "CountDown").gameObject.AddComponent<UICountDown>();
 			Child<FPSDisplayScript>(root, "FPS").m_FPSLabel = Child<UILabel>(root, "FPSLabel");
-			UISprite emoticon = Child<UISprite>(root, "Emoticon");
-			emoticon.spriteName = "ingamescene_emoticon";
-			emoticon.gameObject.AddComponent<EmoticonControl>().m_EmoticonSprite = emoticon;
-			Result(root, "ResultStage", card, mineral);
-			Result(root, "ResultRanking", card, mineral);
-			return ui;
 		}
 
 		/// <summary>The HUD objects the first Mecanimal is given, and the others share.</summary>
-		static void HudOf(ObjectRalratro car, Transform root, ObjectRival rival)
+		static void HudOf(ObjectRalratro car, Transform root, ObjectRival rival, Transform goal, GameObject card, PopupControl mineral)
 		{
 			car.m_UIRoot = root;
 			car.m_ObjectRival = rival;
-			car.m_Emoticon = GameObject.Find("Emoticon");
-			car.m_ResultStage = GameObject.Find("ResultStage");
-			car.m_ResultRanking = GameObject.Find("ResultRanking");
+			UISprite emoticon = Child<UISprite>(root, "Emoticon");
+			emoticon.spriteName = "ingamescene_emoticon";
+			emoticon.gameObject.AddComponent<EmoticonControl>().m_EmoticonSprite = emoticon;
+			car.m_Emoticon = emoticon.gameObject;
+			car.m_ResultStage = Result(root, "ResultStage", card, mineral);
+			car.m_ResultRanking = Result(root, "ResultRanking", card, mineral);
 			car.m_BestTimeLabel = Child<UILabel>(root, "PlayTime");
 			car.m_TimeLabel = Child<UILabel>(root, "Armor");
 			car.m_CoinLabel = Child<UILabel>(root, "Coins");
@@ -258,7 +257,7 @@ namespace Host
 			technique.alpha = 0f;
 			car.m_TechniqueUI = technique.gameObject.AddComponent<TechniqueUI>();
 			car.m_RalratroSprite = Child<UISprite>(root, "Pilot");
-			car.m_GoalLine = GameObject.Find("GoalLine").transform;
+			car.m_GoalLine = goal;
 
 			GameObject print = Child<UIRoot>(null, "ScorePrint").gameObject;
 			print.AddComponent<UISprite>();
@@ -284,7 +283,7 @@ namespace Host
 
 		/// <summary>A result screen: its window (child 0) with seven lines, three stars, four icons and
 		/// the rewards, and the card pick popup with its buttons "0".."2".</summary>
-		static void Result(Transform root, string name, GameObject card, PopupControl mineral)
+		static GameObject Result(Transform root, string name, GameObject card, PopupControl mineral)
 		{
 			GameResult result = Child<GameResult>(root, name);
 			Transform window = Hidden(result.transform, name + "Window").transform;
@@ -314,7 +313,7 @@ namespace Host
 			result.m_TopBar = Child<UISprite>(pick, "TopBar");
 			result.m_InfoLabel = Many<UILabel>(pick, "Info", 2);
 			result.m_PopupMineral = mineral;
-			Fill(result, window);
+			return Fill(result, window).gameObject;
 		}
 	}
 }
