@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Drives a skill effect each frame by m_eSkillType, using m_fTimer as seconds since spawn to stage
-/// each skill's phases.
+/// each skill's phases. The effect is a child of the car that makes it, so the types placed by lane
+/// and the car's z set their world position.
 /// </summary>
 public class SkillControl : ObjectBase
 {
@@ -119,7 +120,7 @@ public class SkillControl : ObjectBase
 		this.m_SkillPosition = Vector3.Lerp(this.m_SkillPosition, this.m_Destination, 0.075f);
 		// The height follows a sine wave between 0 and 1, clamped so it never drops below 0.25.
 		float num = Mathf.Clamp(Mathf.Sin(this.m_fTimer * 4f) * 0.5f + 0.5f, 0.25f, 1f);
-		this.m_Transform.localPosition = new Vector3(this.m_SkillPosition.x, num, this.m_SkillPosition.z + Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z);
+		this.m_Transform.position = new Vector3(this.m_SkillPosition.x, num, this.m_SkillPosition.z + Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z);
 		if (this.m_fTimer > 0.7f)
 		{
 			// After 0.7 s the scale shrinks 5% each frame, e.g. to about 0.36 after 20 frames.
@@ -140,7 +141,7 @@ public class SkillControl : ObjectBase
 			{
 				this.m_Destination += new Vector3(0f, 0f, Time.deltaTime * 2f);
 			}
-			this.m_Transform.localPosition = new Vector3(this.m_Destination.x, this.m_Destination.y, this.m_Destination.z + Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z);
+			this.m_Transform.position = new Vector3(this.m_Destination.x, this.m_Destination.y, this.m_Destination.z + Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z);
 		}
 	}
 
@@ -204,15 +205,15 @@ public class SkillControl : ObjectBase
 		}
 		// The lerp factor grows with time and passes 1 after about 1.33 s, so the effect then sits
 		// on the target.
-		this.m_Transform.localPosition = Vector3.Lerp(this.m_Transform.localPosition, this.m_TargetTransform.localPosition, this.m_fTimer * 0.75f);
+		this.m_Transform.position = Vector3.Lerp(this.m_Transform.position, this.m_TargetTransform.position, this.m_fTimer * 0.75f);
 		float num = Mathf.Clamp(Mathf.Sin(this.m_fTimer * 4f) * 0.5f + 0.5f, 0.25f, 1f);
-		this.m_Transform.localPosition = new Vector3(this.m_Transform.localPosition.x, num, this.m_Transform.localPosition.z);
+		this.m_Transform.position = new Vector3(this.m_Transform.position.x, num, this.m_Transform.position.z);
 	}
 
 	private void BoltSpike()
 	{
 		this.m_bDestroyNPC = true;
-		this.m_Transform.localPosition = Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition() + new Vector3(0f, 0.5f, 0.5f);
+		this.m_Transform.position = Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition() + new Vector3(0f, 0.5f, 0.5f);
 	}
 
 	private void SandStorm()
@@ -227,13 +228,13 @@ public class SkillControl : ObjectBase
 		{
 			this.m_Destination += new Vector3(0f, 0f, Time.deltaTime * 15f);
 		}
-		this.m_Transform.localPosition = new Vector3(this.m_Destination.x, this.m_Destination.y, this.m_Destination.z + Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z);
+		this.m_Transform.position = new Vector3(this.m_Destination.x, this.m_Destination.y, this.m_Destination.z + Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z);
 	}
 
 	private void PoisonGas()
 	{
 		this.m_bDestroyNPC = true;
-		this.m_Transform.localPosition = Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition() + new Vector3(0f, 0.2f, -1f);
+		this.m_Transform.position = Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition() + new Vector3(0f, 0.2f, -1f);
 	}
 
 	private void TwinsAvataSound()

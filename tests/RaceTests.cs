@@ -194,6 +194,22 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void SummonedNecromancersBlowUpTrafficAhead()
+	{
+		Host.Runner host = Race("GameMode=0", "PlayStage=0", "Ralratro=3");
+		Singleton<RalratroData>.Instance.m_nInstantItem[0] = 1;
+		host.Run("wait 12", "send GameManager PlaySkill1");
+		bool ahead = false;
+		for (int i = 0; i < 40 && !ahead; i++)
+		{
+			host.Run("wait 0.1");
+			foreach (Transform fx in Object.FindObjectsOfType<Transform>())
+				ahead |= fx.name.StartsWith("m_fxExplosion") && fx.parent.position.z > Car.GetPosition().z + 2f;
+		}
+		Assert.True(ahead);
+	}
+
+	[Fact]
 	public void TheRivalRacesAlongside()
 	{
 		Host.Runner host = Race("GameMode=0", "PlayStage=0");

@@ -11,6 +11,18 @@ namespace Host
 			"m_GoalLine", "m_BoosterGage", "m_BoosterEffect", "m_SkillGage", "m_TechniqueUI", "m_ScorePrint", "m_LevelUpTexture",
 			"m_MissionTexture", "m_MissionEffect", "m_RalratroSprite", "m_ObjectRival" };
 
+		/// <summary>Each Mecanimal's skill effects that act, by field letter, with the SkillControl type
+		/// their spawning code implies; the others only show. The pairs given an m_Destination are a
+		/// short-lived summon and the necromancer that stays; Phoenix's lone one is the fire dagger; the
+		/// bolt spike's spawn (at +(0, 0.5, 0.5), turned straight) is shared by Croky, Pico and Kraken;
+		/// the ones given an m_TargetTransform fly at a car; the sand storm goes with "sand_storm" and
+		/// Alta's "desert_tempest" and its sound; the rest follow the enum's names.</summary>
+		static readonly string[] SkillTypes = { "B BLIZARDSWORD", "A SUMMON_NECROMANCER B NECROMANCER D BOLT_SPIKE",
+			"A GIANT_SLAP D SANDSTORM", "D FIRE_DAGGER", "", "C CONFUSION_TIME", "C CONFUSION_TIME D POISON_GAS",
+			"A FREEZING_FANG B FREEZING_ICE C CONFUSION_TIME", "B CONFUSION_TIME C SUMMON_NECROMANCER D NECROMANCER",
+			"B CONFUSION_TIME", "", "D SANDSTORM", "", "", "A BOLT_SPIKE", "", "A SUMMON_NECROMANCER B NECROMANCER C BOLT_SPIKE",
+			"", "A BOLT_SPIKE B SUMMON_NECROMANCER C NECROMANCER", "" };
+
 		/// <summary>The race (MapB, and MapA): GameManager and its pools, the 20 Mecanimals of which the
 		/// saved one drives, the rival, four maps of road parts, the camera, the HUD with the steering
 		/// buttons "LeftButton" and "RightButton" and the skill buttons "Skill1" and "Skill2", and the
@@ -122,6 +134,13 @@ namespace Host
 			{
 				ObjectRalratro car = Child<ObjectRalratro>(null, "Ralratro" + i);
 				car.m_eRalratroType = (ObjectRalratro.eRALRATRO_TYPE)i;
+				string[] types = SkillTypes[i].Split(' ');
+				for (int t = 0; t + 1 < types.Length; t += 2)
+					typeof(ObjectRalratro).GetField("m_fxSkill" + types[t]).SetValue(car, Effect(effects, car.name + "/m_fxSkill" + types[t],
+						(SkillControl.eSKILL_TYPE)System.Enum.Parse(typeof(SkillControl.eSKILL_TYPE), types[t + 1])));
+				// Titan's and Venosa's B is switched on and off in place, so it is the car's own child.
+				if (car.m_eRalratroType == ObjectRalratro.eRALRATRO_TYPE.TITAN || car.m_eRalratroType == ObjectRalratro.eRALRATRO_TYPE.VENOSA)
+					(car.m_fxSkillB = Child(car.transform, "m_fxSkillB")).SetActive(false);
 				Drivable(car, effects);
 				car.m_WheelBase = Child(car.m_Vehicle.transform, "WheelBase").transform;
 				car.m_WheelFront = Child(car.m_WheelBase, "WheelFront").transform;
@@ -157,14 +176,18 @@ namespace Host
 			return model;
 		}
 
-		/// <summary>An effect prefab, made once a name: a SkillControl that plays no skill of its own and
-		/// the part its skill shows.</summary>
-		static GameObject Effect(Dictionary<string, GameObject> effects, string name)
+		/// <summary>An effect prefab, made once a name: a SkillControl of the skill type it plays, NONE for
+		/// one that only shows, and the part its skill shows. One that acts has a trigger box, or the
+		/// giant slap's sphere, which the skill switches on itself.</summary>
+		static GameObject Effect(Dictionary<string, GameObject> effects, string name, SkillControl.eSKILL_TYPE type = SkillControl.eSKILL_TYPE.NONE)
 		{
 			GameObject fx;
 			if (effects.TryGetValue(name, out fx)) return fx;
 			fx = new GameObject(name);
-			fx.AddComponent<SkillControl>().m_eSkillType = SkillControl.eSKILL_TYPE.NONE;
+			fx.AddComponent<SkillControl>().m_eSkillType = type;
+			if (type == SkillControl.eSKILL_TYPE.GIANT_SLAP) fx.AddComponent<SphereCollider>().enabled = false;
+			else if (type != SkillControl.eSKILL_TYPE.NONE) fx.AddComponent<BoxCollider>();
+			if (fx.GetComponent<Collider>() != null) fx.GetComponent<Collider>().isTrigger = true;
 			Child(fx.transform, "Part").SetActive(false);
 			PlayerLoop.MakeAsset(fx);
 			return effects[name] = fx;
