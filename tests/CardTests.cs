@@ -133,7 +133,7 @@ public class CardTests
 		host.Run("wait 4.5");
 		Assert.Equal(new Vector3(-250f, 0f, 0f), reveal.m_CardItem[0].transform.localPosition);
 		Assert.True(reveal.m_FinishBTN.activeSelf);
-		host.Run("send GetCardPopup Finish FinishButton", "wait 0.3");
+		Assert.DoesNotContain("GetCardPopup/", host.Run("send GetCardPopup Finish FinishButton", "wait 0.3", "show"));
 		Assert.False(Open("GetCardPopup"));
 		Assert.False(reveal.m_CardItem[2]);
 		Assert.Equal(2, Object.FindObjectOfType<LobbyControl>().m_nLobbyState);

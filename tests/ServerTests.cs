@@ -80,6 +80,9 @@ public class ServerTests
 			UnityEngine.Random.seed = 2;
 			Coupon(host, "InputCoupon", "AAAA-BBBB-CCCC-0001");
 			Assert.True(Open("EventPopup"));
+			string first = host.Run("show");
+			Assert.Contains("Meca8", first);
+			Assert.DoesNotMatch(@"Meca(9|1\d)\b", first);
 			string shown = host.Run("send EventPopup ChangePageR", "send EventPopup ChangePageR", "send EventPopup SeleteItem Meca19", "show");
 			Assert.Contains("RightInfo0: 카이온(S등급)", shown);
 			Assert.False(Host.Runner.Find("EventPopup").GetComponent<EventControl>().m_EventItem[0].gameObject.activeSelf);

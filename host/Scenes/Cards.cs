@@ -82,20 +82,21 @@ namespace Host
 		}
 
 		/// <summary>The card pack reveal, on the popup AndroidManager and the stage map open: room for
-		/// the ten cards of the largest pack, the car and the finish button.</summary>
+		/// the ten cards of the largest pack, and the car, the finish button and the glow in its window.</summary>
 		static PopupControl PackReveal(Transform root, LobbyControl lobby, GameObject prefab)
 		{
 			PopupControl popup = Popup(root, "GetCardPopup");
+			Transform window = popup.m_PopupObject.transform;
 			GetCard reveal = popup.gameObject.AddComponent<GetCard>();
 			reveal.m_LobbyControl = lobby;
 			reveal.m_CardPrefab = prefab;
 			reveal.m_CardItem = new CardItem[10];
-			reveal.m_Car = Child<UISprite>(popup.transform, "Car").gameObject;
+			reveal.m_Car = Child<UISprite>(window, "Car").gameObject;
 			reveal.m_Car.GetComponent<UISprite>().spriteName = "getcard_car";
 			reveal.m_Car.SetActive(false);
-			reveal.m_FinishBTN = Button(popup.transform, "FinishButton");
+			reveal.m_FinishBTN = Button(window, "FinishButton");
 			reveal.m_FinishBTN.SetActive(false);
-			reveal.m_EffectReward = Child<UISprite>(popup.transform, "EffectReward").gameObject;
+			reveal.m_EffectReward = Child<UISprite>(window, "EffectReward").gameObject;
 			reveal.m_EffectReward.GetComponent<UISprite>().spriteName = "getcard_effect";
 			reveal.m_EffectReward.GetComponent<UISprite>().alpha = 0f;
 			return popup;
@@ -122,6 +123,8 @@ namespace Host
 				item.m_SelectFrame = Child<UISprite>(item.transform, "Selected").gameObject;
 				item.m_SelectFrame.GetComponent<UISprite>().spriteName = "event_meca_select";
 				coupon.m_EventItem[i] = item;
+				// Init hides only item 9: the first page, Meca0..Meca8, is all that shows at first.
+				item.gameObject.SetActive(i < 9);
 			}
 			coupon.m_RightInfo = Many<UILabel>(window, "RightInfo", 6);
 			coupon.m_StatusGage = Many<UISprite>(window, "StatusGage", 4);
