@@ -11,8 +11,8 @@ namespace Host
 			"m_GoalLine", "m_BoosterGage", "m_BoosterEffect", "m_SkillGage", "m_TechniqueUI", "m_ScorePrint", "m_LevelUpTexture",
 			"m_MissionTexture", "m_MissionEffect", "m_RalratroSprite", "m_ObjectRival" };
 
-		/// <summary>Each Mecanimal's skill effects that act, by field letter, with the SkillControl type
-		/// their spawning code implies; the others only show. The pairs given an m_Destination are a
+		/// <summary>The skill effects of each Mecanimal's own that act, by field letter (m_fxSkillA..E),
+		/// with the SkillControl type their spawning code implies; the others only show. The pairs given an m_Destination are a
 		/// short-lived summon and the necromancer that stays; Phoenix's lone one is the fire dagger; the
 		/// bolt spike's spawn (at +(0, 0.5, 0.5), turned straight) is shared by Croky, Pico and Kraken;
 		/// the ones given an m_TargetTransform fly at a car; the sand storm goes with "sand_storm" and
@@ -134,10 +134,13 @@ namespace Host
 			{
 				ObjectRalratro car = Child<ObjectRalratro>(null, "Ralratro" + i);
 				car.m_eRalratroType = (ObjectRalratro.eRALRATRO_TYPE)i;
-				string[] types = SkillTypes[i].Split(' ');
-				for (int t = 0; t + 1 < types.Length; t += 2)
-					typeof(ObjectRalratro).GetField("m_fxSkill" + types[t]).SetValue(car, Effect(effects, car.name + "/m_fxSkill" + types[t],
-						(SkillControl.eSKILL_TYPE)System.Enum.Parse(typeof(SkillControl.eSKILL_TYPE), types[t + 1])));
+				List<string> types = new List<string>(SkillTypes[i].Split(' '));
+				foreach (char letter in "ABCDE")
+				{
+					int at = types.IndexOf(letter.ToString());
+					SkillControl.eSKILL_TYPE type = at < 0 ? SkillControl.eSKILL_TYPE.NONE : (SkillControl.eSKILL_TYPE)System.Enum.Parse(typeof(SkillControl.eSKILL_TYPE), types[at + 1]);
+					typeof(ObjectRalratro).GetField("m_fxSkill" + letter).SetValue(car, Effect(effects, car.name + "/m_fxSkill" + letter, type));
+				}
 				// Titan's and Venosa's B is switched on and off in place, so it is the car's own child.
 				if (car.m_eRalratroType == ObjectRalratro.eRALRATRO_TYPE.TITAN || car.m_eRalratroType == ObjectRalratro.eRALRATRO_TYPE.VENOSA)
 					(car.m_fxSkillB = Child(car.transform, "m_fxSkillB")).SetActive(false);
