@@ -134,16 +134,16 @@ namespace Host
 			{
 				ObjectRalratro car = Child<ObjectRalratro>(null, "Ralratro" + i);
 				car.m_eRalratroType = (ObjectRalratro.eRALRATRO_TYPE)i;
+				// Titan's and Venosa's B is switched on and off in place, so it is the car's own child.
+				bool toggled = car.m_eRalratroType == ObjectRalratro.eRALRATRO_TYPE.TITAN || car.m_eRalratroType == ObjectRalratro.eRALRATRO_TYPE.VENOSA;
+				if (toggled) (car.m_fxSkillB = Child(car.transform, "m_fxSkillB")).SetActive(false);
 				List<string> types = new List<string>(SkillTypes[i].Split(' '));
-				foreach (char letter in "ABCDE")
+				foreach (char letter in toggled ? "ACDE" : "ABCDE")
 				{
 					int at = types.IndexOf(letter.ToString());
 					SkillControl.eSKILL_TYPE type = at < 0 ? SkillControl.eSKILL_TYPE.NONE : (SkillControl.eSKILL_TYPE)System.Enum.Parse(typeof(SkillControl.eSKILL_TYPE), types[at + 1]);
 					typeof(ObjectRalratro).GetField("m_fxSkill" + letter).SetValue(car, Effect(effects, car.name + "/m_fxSkill" + letter, type));
 				}
-				// Titan's and Venosa's B is switched on and off in place, so it is the car's own child.
-				if (car.m_eRalratroType == ObjectRalratro.eRALRATRO_TYPE.TITAN || car.m_eRalratroType == ObjectRalratro.eRALRATRO_TYPE.VENOSA)
-					(car.m_fxSkillB = Child(car.transform, "m_fxSkillB")).SetActive(false);
 				Drivable(car, effects);
 				car.m_WheelBase = Child(car.m_Vehicle.transform, "WheelBase").transform;
 				car.m_WheelFront = Child(car.m_WheelBase, "WheelFront").transform;
@@ -188,9 +188,13 @@ namespace Host
 			if (effects.TryGetValue(name, out fx)) return fx;
 			fx = new GameObject(name);
 			fx.AddComponent<SkillControl>().m_eSkillType = type;
-			if (type == SkillControl.eSKILL_TYPE.GIANT_SLAP) fx.AddComponent<SphereCollider>().enabled = false;
-			else if (type != SkillControl.eSKILL_TYPE.NONE) fx.AddComponent<BoxCollider>();
-			if (fx.GetComponent<Collider>() != null) fx.GetComponent<Collider>().isTrigger = true;
+			if (type != SkillControl.eSKILL_TYPE.NONE)
+			{
+				bool slap = type == SkillControl.eSKILL_TYPE.GIANT_SLAP;
+				Collider trigger = slap ? fx.AddComponent<SphereCollider>() : (Collider)fx.AddComponent<BoxCollider>();
+				trigger.isTrigger = true;
+				trigger.enabled = !slap;
+			}
 			Child(fx.transform, "Part").SetActive(false);
 			PlayerLoop.MakeAsset(fx);
 			return effects[name] = fx;
