@@ -1158,8 +1158,8 @@ public class ObjectRalratro : ObjectBase
 						m_fSpeed *= 0.5f;
 						m_nMaxSpeed = 0;
 					
-						MakeEffect(m_fxSkillA, new Vector3(0, 0, GetPosition().z + 10), Vector3.one * 1.5f, 5f);
-						MakeEffect(m_fxSkillC, new Vector3(0, 0, GetPosition().z + 10), Vector3.one, 3f);
+						MakeEffect(m_fxSkillA, new Vector3(0, 0, GetPosition().z + 10), Vector3.one * 1.5f, 5f, transform.parent);
+						MakeEffect(m_fxSkillC, new Vector3(0, 0, GetPosition().z + 10), Vector3.one, 3f, transform.parent);
 
 						Singleton<SoundManager>.Instance.PlaySound(6);
 						Singleton<SoundManager>.Instance.PlaySound(38);

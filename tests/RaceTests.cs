@@ -193,12 +193,15 @@ public class RaceTests
 		Assert.Contains(Object.FindObjectsOfType<SoundPlayer>(), p => p.m_Clip != null && p.m_Clip.name == "sound" + (int)ESOUND.SOUND_CAR_HORN);
 	}
 
-	[Fact]
-	public void SummonedNecromancersBlowUpTrafficAhead()
+	/// <summary>Tanatos's summoned necromancers early on, and Titan's giant slap far into a race.</summary>
+	[Theory]
+	[InlineData("Ralratro=3", "wait 12")]
+	[InlineData("Ralratro=6", "wait 60")]
+	public void SkillOneBlowsUpTrafficAhead(string mecanimal, string wait)
 	{
-		Host.Runner host = Race("GameMode=0", "PlayStage=0", "Ralratro=3");
+		Host.Runner host = Race("GameMode=0", "PlayStage=0", mecanimal);
 		Singleton<RalratroData>.Instance.m_nInstantItem[0] = 1;
-		host.Run("wait 12", "send GameManager PlaySkill1");
+		host.Run(wait, "send GameManager PlaySkill1");
 		bool ahead = false;
 		for (int i = 0; i < 40 && !ahead; i++)
 		{
