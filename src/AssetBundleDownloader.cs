@@ -60,8 +60,8 @@ public class AssetBundleDownloader : MonoBehaviour
 			}
 		case eLOAD_ASSET_STATE.LOAD_ASSET_STATE_DOWNLOAD_ASSET_BUNDLE:
 			{
-				StartCoroutine(DownloadAssetbundles());
 				m_eLoadAssetState = eLOAD_ASSET_STATE.LOAD_ASSET_STATE_WAIT;
+				StartCoroutine(DownloadAssetbundles());
 				break;
 			}
 		case eLOAD_ASSET_STATE.LOAD_ASSET_STATE_ERROR:
@@ -73,7 +73,8 @@ public class AssetBundleDownloader : MonoBehaviour
 						m_errorLabel.gameObject.SetActive(false);					
 					}
 					
-					StartCoroutine(DownloadAssetbundles());
+					m_eLoadAssetState = eLOAD_ASSET_STATE.LOAD_ASSET_STATE_WAIT;
+					StartCoroutine(AssetBundleManager.assetbundleVersion.Count == 0 ? VersionCheck() : DownloadAssetbundles());
 				}
 				break;
 			}
@@ -164,7 +165,7 @@ public class AssetBundleDownloader : MonoBehaviour
 			// Load the AssetBundle file from Cache if it exists with the same version or download and store it in the cache
 			using(WWW www = WWW.LoadFromCacheOrDownload(pair.Key, pair.Value))
 			{
-				while (!www.isDone)
+				while (!www.isDone || www.error != null)
 				{
 					if((int)(m_fCurrentProgress * 100) != (int)(www.progress * 100))
 					{

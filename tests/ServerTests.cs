@@ -12,14 +12,14 @@ public class ServerTests
 	static readonly string[] Returning = { "RalratroInventory=1", "TVEvent=2", "ADView=1", "ReviewEvent=1", "Tutorial=2", "Card=0", "Service_Agree=1" };
 
 	/// <summary>The stand-in serving the shipped serials and content, with GAME_SERVER pointing at it.</summary>
-	static GameServer Server(string version)
+	static GameServer Server(string version, string content = null)
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + port);
-		string content = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "src", "Content");
+		content = content ?? Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "src", "Content");
 		return new GameServer(port, version, File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "serials.txt")), content);
 	}
 
@@ -59,9 +59,20 @@ public class ServerTests
 		Host.Runner offline = Fresh.Host("Logo", Returning);
 		offline.Run("wait 0.1");
 		Assert.NotEqual("", Host.Runner.Find("Error").GetComponent<UILabel>().text);
+		Assert.Contains("Error: Connection refused", offline.Run("click", "wait 0.1", "show"));
 		Assert.Null(GameObject.Find("PlayerDataLoader"));
-		Assert.Contains("Progress: 100% 0/0", offline.Run("click", "wait 0.1", "show"));
-		Assert.True(GameObject.Find("PlayerDataLoader").activeSelf);
+		// A bundle that the version file lists and the host lacks fails the download, and a tap
+		// fetches it again.
+		string content = Directory.CreateTempSubdirectory().FullName;
+		File.WriteAllText(Path.Combine(content, "ResourceVersion.xml"), "<mr><ResourceVersion><path>http://game.example:8282/retry.unity3d</path><version>1</version><category>retry</category></ResourceVersion></mr>");
+		using (Server("0.1.6", content))
+		{
+			Assert.Contains("Error: 404", offline.Run("click", "wait 0.1", "show"));
+			Assert.Null(GameObject.Find("PlayerDataLoader"));
+			File.WriteAllText(Path.Combine(content, "retry.unity3d"), "");
+			Assert.Contains("Progress: 100% 1/1", offline.Run("click", "wait 0.1", "show"));
+			Assert.True(GameObject.Find("PlayerDataLoader").activeSelf);
+		}
 	}
 
 	static string Coupon(Host.Runner host, string open, string serial)
