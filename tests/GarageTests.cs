@@ -131,10 +131,15 @@ public class GarageTests
 		Assert.Equal(40, PlayerPrefs.GetInt("Mineral"));
 	}
 
-	[Fact]
-	public void LuckyItemsCostGoldStopOnThreeItemsAndStartTheRace()
+	[Theory]
+	[InlineData(1f)]
+	[InlineData(2.5f)]
+	public void LuckyItemsCostGoldStopOnThreeItemsAndStartTheRace(float frameScale)
 	{
 		Host.Runner host = Garage("Gold=2500", "OpenMode=15");
+		// 2.5 gives frames of 0.05 s, as a slow device runs, where a last reel can make no wrap
+		// between its mark and its stop.
+		Time.timeScale = frameScale;
 		host.Run("send RalratroSelect StartGame ReadyButton", "wait 0.3");
 		ItemSelect items = UnityEngine.Object.FindObjectOfType<ItemSelect>();
 		Assert.Contains("Label: 2,000골드로 아이템 뽑기", host.Run("show"));
