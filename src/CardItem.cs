@@ -150,10 +150,12 @@ public class CardItem : MonoBehaviour {
 			case 2:
 				m_InfoFrame.SetActive( false );
 				m_CardEffect.spriteName = "event_effect_card_glory001";
+				m_CardEffect.gameObject.SetActive( true );
 				break;
 			case 3:
 				m_InfoFrame.SetActive( false );
 				m_CardEffect.spriteName = "event_effect_card_glory005";
+				m_CardEffect.gameObject.SetActive( true );
 				break;
 		}
 	}

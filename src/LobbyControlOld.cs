@@ -99,7 +99,6 @@ public class LobbyControlOld : MonoBehaviour
 			StartCoroutine(Deactivation(m_RalratroObject));
 		
 			m_StageObject.SetActive(true);
-			m_RalratroObject.SetActive(false);
 			m_Ralratro.SetActive(false);
 			m_RalratroBG.SetActive(false);
 		
@@ -185,7 +184,10 @@ public class LobbyControlOld : MonoBehaviour
 	IEnumerator Deactivation(GameObject go)
 	{
 		yield return new WaitForSeconds(0.3f);
-		go.SetActive(false);
+		// A panel that BackStep or StageSelect showed again meanwhile stays on: m_Ralratro is shown
+		// exactly while the vehicle panel is the current one.
+		if((go == m_RalratroObject) != m_Ralratro.activeSelf)
+			go.SetActive(false);
 	}
 	
 	// 메카드 변신
