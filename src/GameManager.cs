@@ -59,7 +59,7 @@ public class GameManager : Singleton<GameManager> {
 			m_Audio.volume = 0.3f;
 		
 		// 게임이 시작되지 않았으면 업데이트 중지
-		if(!m_bStartGame && m_bEndGame)
+		if(!m_bStartGame || m_bEndGame)
 			return;
 		
 		// 스킬 타이머
@@ -444,9 +444,9 @@ public class GameManager : Singleton<GameManager> {
 					
 					if(PlayerPrefs.GetInt("GameMode") == 5 && n == 5)
 					{
-						// In mode 5 the lane can shift by one halfway through the row; the upper
-						// clamp allows 5, one past the 0 to 4 lanes.
-						line = Mathf.Clamp(line + UnityEngine.Random.Range(-1,2), 0, 5);
+						// In mode 5 the lane can shift by one halfway through the row, within the
+						// 0 to 4 lanes.
+						line = Mathf.Clamp(line + UnityEngine.Random.Range(-1,2), 0, 4);
 					}
 					
 					GameObject coin = m_CoinPrefab[n];

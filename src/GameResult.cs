@@ -161,6 +161,8 @@ public class GameResult : MonoBehaviour
 				for(int i=0; i<3; i++)
 				{
 					GameObject obj = Instantiate(m_CardPrefab) as GameObject;
+					// A card is named after its slot, the index that SelectCard reads back.
+					obj.name = i.ToString();
 					m_CardItem[i] = obj.GetComponent<CardItem>();
 					m_CardItem[i].SetEffect((int)CardItem.eGradeEffect.EPIC);
 					obj.transform.parent = m_PopupGetCard.m_PopupObject.transform;
@@ -280,6 +282,8 @@ public class GameResult : MonoBehaviour
 				// starts again from state 0 with a fresh row of three.
 				Destroy(m_CardItem[i].gameObject);
 				GameObject obj = Instantiate(m_CardPrefab) as GameObject;
+				// A card is named after its slot, the index that SelectCard reads back.
+				obj.name = i.ToString();
 				m_CardItem[i] = obj.GetComponent<CardItem>();
 				m_CardItem[i].SetEffect((int)CardItem.eGradeEffect.EPIC);
 				obj.transform.parent = m_PopupGetCard.m_PopupObject.transform;

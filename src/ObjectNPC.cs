@@ -227,10 +227,12 @@ public class ObjectNPC : ObjectBase
     }
     
     /// <summary>
-    /// Clears every flag so a pooled car starts fresh when it is enabled again.
+    /// Clears every flag and stops the speed changes, which AwakeNPC starts again, so a pooled car
+    /// starts fresh when it is enabled again.
     /// </summary>
     void SleepNPC()
     {
+        StopAllCoroutines();
         m_bDriveMode  = false;
         m_bSoundPlay  = false;
         m_bStopNPC    = false;
@@ -315,7 +317,8 @@ public class ObjectNPC : ObjectBase
                     Singleton<GameManager>.Instance.m_ObjectRalratro.AddBonus(1);
                     m_bTarget = false;
                 }
-                    
+                // A target counts once: a second touch or a pass before it is gone adds nothing.
+                m_bTarget = false;
                 
                 for(int inputNum = 0; inputNum < m_Transform.childCount; ++inputNum)
                 {

@@ -302,7 +302,8 @@ public class ObjectRalratro : ObjectBase
 	/// <summary>
 	/// There are six rows of 15 levels, one row per ranking mode in SetGameMission's order:
 	/// distance, items, dodges, chase, ball, slingshot. The target is mission_data[level + mode *
-	/// 15]. Level 2 in mode 3 reads index 47, which is 8.
+	/// 15], levels past the fifteenth keeping the row's last. Level 2 in mode 3 reads index 47,
+	/// which is 8.
 	/// </summary>
 	static int[] mission_data = new int[]
 	{
@@ -316,7 +317,8 @@ public class ObjectRalratro : ObjectBase
 
 	/// <summary>
 	/// The bonus for each cleared ranking level. SetGameResultUI adds up the first m_nRankingLevel
-	/// entries. Three cleared levels give 1000 + 5000 + 10000 = 16000.
+	/// entries, the last one for each level past the fifteenth. Three cleared levels give 1000 +
+	/// 5000 + 10000 = 16000.
 	/// </summary>
 	static int[] level_bonus = new int[]
 	{
@@ -373,7 +375,7 @@ public class ObjectRalratro : ObjectBase
 		// then replaces the counter text when m_nRankingMode is 5.
 		PlayerPrefs.SetInt("GameMode", m_nRankingMode % 5);
 
-		m_nMission = mission_data[level + m_nRankingMode * 15];
+		m_nMission = mission_data[Mathf.Min(level, 14) + m_nRankingMode * 15];
 
 		switch(m_nRankingMode)
 		{
@@ -818,20 +820,20 @@ public class ObjectRalratro : ObjectBase
 			m_CarMileage.text = AddComma(m_nSlingshotCount.ToString()) + "회";
 		}
 		
-		// The HUD label holds a comma-grouped number from AddComma. float.Parse without a format
-		// accepts group separators for the current culture, so the label value can be read back
-		// and animated.
-		float fScore = float.Parse(m_ScoreLabel.text);
-		float fScoreTarget = float.Parse(AddComma(m_nScoreRanking.ToString()));
+		// The HUD label holds a comma-grouped number from AddComma. float.Parse with the invariant
+		// culture reads those commas as group separators on any device, so the label value can be
+		// read back and animated.
+		float fScore = float.Parse(m_ScoreLabel.text, System.Globalization.CultureInfo.InvariantCulture);
+		float fScoreTarget = float.Parse(AddComma(m_nScoreRanking.ToString()), System.Globalization.CultureInfo.InvariantCulture);
 
 		if(m_nRankingMode == -1)
 		{
-			fScoreTarget = float.Parse(AddComma(m_nScore.ToString()));
+			fScoreTarget = float.Parse(AddComma(m_nScore.ToString()), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
-		// Each frame the label moves 20% of the way toward the real score, which gives a
-		// counting-up effect.
-		m_ScoreLabel.text = AddComma(Mathf.FloorToInt(Mathf.Lerp(fScore, fScoreTarget, 0.2f)).ToString());
+		// Each frame the label moves 20% of the way toward the real score, rounded up so that the
+		// last few points are reached too, which gives a counting-up effect.
+		m_ScoreLabel.text = AddComma(Mathf.CeilToInt(Mathf.Lerp(fScore, fScoreTarget, 0.2f)).ToString());
 		m_CoinLabel.text = "X" + AddComma(m_nCoinCount.ToString());
 		m_SpeedLabel.text = AddComma(Mathf.RoundToInt(m_fSpeed).ToString());
 
@@ -2552,7 +2554,7 @@ public class ObjectRalratro : ObjectBase
 			// Only fully cleared levels count. A run that ended on level 0 gets no level bonus.
 			for(int i = 0; i < m_nRankingLevel; i ++)
 			{
-				missionScore += level_bonus[i];
+				missionScore += level_bonus[Mathf.Min(i, 14)];
 			}
 			
 			// Each score item adds 5% to both the run score and the level bonus. Pilot 2 then

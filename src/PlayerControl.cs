@@ -72,12 +72,14 @@ public class PlayerControl : MonoBehaviour
 
 		if ( m_bIsPlayer )
 		{
+			// A key's end runs once, when it is let go, so the return that it starts can run its
+			// course.
 			if (Input.GetKey(KeyCode.A))
 				TurnLeft();
-			else TurnLeftEnd();
+			else if (m_bStartTurnLeft) TurnLeftEnd();
 			if (Input.GetKey(KeyCode.D))
 				TurnRight();
-			else TurnRightEnd();
+			else if (m_bStartTurnRight) TurnRightEnd();
 		}
 		else
 		{
@@ -115,9 +117,9 @@ public class PlayerControl : MonoBehaviour
 			if ( 1f < m_fReturningRate ) m_eState = eSTEERING_STATE.STRAIGHT;
 			else
 			{
-				// Lerps from the fixed start z, not the current z, so position settles at 20% of
-				// the way to the target rather than converging.
-				SetPosition(Mathf.Lerp(m_fLastPos, m_fDestPos, 0.2f));
+				// Lerps from the fixed start z by the returning rate, so the car reaches the target
+				// lane as the rate reaches 1.
+				SetPosition(Mathf.Lerp(m_fLastPos, m_fDestPos, m_fReturningRate));
 
 				m_fDestAngle = 0f;
 			}
@@ -129,14 +131,15 @@ public class PlayerControl : MonoBehaviour
 
 		SetRotation();
 
-		// Acceleration grows 0.00001 per frame until it passes 0.005, so speed gain is frame-rate
-		// dependent.
-		if ( m_fAcceleration <= 0.005f ) m_fAcceleration += 0.00001f;
+		// Acceleration grows 0.00001 per 0.02 s frame until it passes 0.005; the steps scale with
+		// the frame time, so the car drives alike at any frame rate.
+		float frames = Time.deltaTime / 0.02f;
+		if ( m_fAcceleration <= 0.005f ) m_fAcceleration += 0.00001f * frames;
 
 		// Speed may overshoot m_fMaxSpeed by one acceleration step.
-		if ( m_fSpeed <= m_fMaxSpeed ) m_fSpeed += m_fAcceleration;
+		if ( m_fSpeed <= m_fMaxSpeed ) m_fSpeed += m_fAcceleration * frames;
 
-		m_Position = new Vector3(m_Position.x + m_fSpeed, m_Position.y, m_Position.z);
+		m_Position = new Vector3(m_Position.x + m_fSpeed * frames, m_Position.y, m_Position.z);
 
 		m_Transform.localPosition = m_Position;
 	}
@@ -149,12 +152,12 @@ public class PlayerControl : MonoBehaviour
 
 		Vector3 v3 = m_Position;
 
-		if ( fPos < min )
+		if ( fPos < min + (m_bIsPlayer ? 0.5f * 0.25f : 0f) )
 		{
 			if ( m_bIsPlayer ) v3.z = min + 0.5f * 0.25f;		// OFFSET
 			else               v3.z = min;
 		}
-		else if ( max < fPos )
+		else if ( max - (m_bIsPlayer ? 0.5f * 0.25f : 0f) < fPos )
 		{
 			if ( m_bIsPlayer ) v3.z = max - 0.5f * 0.25f;		// OFFSET
 			else               v3.z = max;

@@ -56,6 +56,20 @@ public class DeveloperTests
 		host.Run("key A 0.2");
 		Assert.True(car.transform.localPosition.z > 0.2f);
 		Assert.True(car.transform.localPosition.x > 0f);
+		// Let go, the car returns to the lane beside it and drives straight.
+		host.Run("wait 1");
+		Assert.Equal(PlayerControl.eSTEERING_STATE.STRAIGHT, car.STATE);
+		Assert.Equal(0.5f, car.transform.localPosition.z, 1);
+		// Frames twice as long drive the car as far in the same time.
+		float[] driven = new float[2];
+		for (int k = 0; k < 2; k++)
+		{
+			host = Fresh.Host("SelectGame");
+			Time.timeScale = 1 + k;
+			host.Run(k == 0 ? "wait 1.5" : "wait 0.75");
+			driven[k] = Object.FindObjectOfType<PlayerControl>().transform.localPosition.x;
+		}
+		Assert.InRange(driven[1] / driven[0], 0.9f, 1.1f);
 
 		host = Fresh.Entered("Title");
 		UITexture sky = GameObject.Find("Background").GetComponent<UITexture>();

@@ -26,6 +26,9 @@ public class RaceTests
 	[Fact]
 	public void CountdownSteeringCoinsCombosCrashesAndTheLastSeconds()
 	{
+		// On a device whose decimal mark is a comma, as the HUD score's group mark.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		Host.Runner host = Race("GameMode=0", "PlayStage=0");
 		Assert.Contains("StartCount1: ingamescene_start_count001", host.Run("wait 2.9", "show"));
 		Assert.False(Singleton<GameManager>.Instance.m_bStartGame);
@@ -49,7 +52,9 @@ public class RaceTests
 		Assert.Contains(shown, line => line.StartsWith("UI Root/Armor: 505/540"));
 		string hud = host.Run("show");
 		Assert.Contains("UI Root/Coins: X" + Car.m_nCoinCount, hud);
-		Assert.DoesNotContain("UI Root/Score: 0\n", hud);
+		Assert.InRange(int.Parse(Car.m_ScoreLabel.text.Replace(",", "")), Car.m_nScore * 0.8f, Car.m_nScore);
+		Assert.True(Car.m_nScore > 1000);
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 		Assert.DoesNotContain("UI Root/Counter/Count: 0m", hud);
 		Assert.True(Car.m_BoosterGage.fillAmount > 0f);
 
@@ -95,6 +100,19 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void AFrozenTargetCountsOnceThoughTouchedTwiceBeforeItShatters()
+	{
+		Host.Runner host = Race("GameMode=3", "PlayStage=3", "OpenMode=3");
+		host.Run("wait 8");
+		ObjectNPC target = System.Array.Find(Object.FindObjectsOfType<ObjectNPC>(), npc => npc.m_bEnabled && npc.m_bTarget);
+		target.m_bIceBreak = true;
+		int chased = Car.m_nChaseCount;
+		target.SendMessage("OnTriggerEnter", Car.collider);
+		target.SendMessage("OnTriggerEnter", Car.collider);
+		Assert.Equal(chased + 1, Car.m_nChaseCount);
+	}
+
+	[Fact]
 	public void ArmorRunningOutFailsAtOnceAndTheGoalLineClears()
 	{
 		Host.Runner host = Race("GameMode=0", "PlayStage=0");
@@ -123,10 +141,20 @@ public class RaceTests
 		host.Run("wait 0.3");
 		Assert.StartsWith("Level 2 : ", Car.m_MissionLabel.text);
 		Assert.True(Shown(Car.m_LevelUpTexture));
+		// Past the fifteenth level each mode keeps its last target, and the result its last bonus.
+		int[] last = { 9000, 70, 90, 32, 100, 35 };
+		Set("m_nRankingLevel", 14);
+		for (int level = 16; level <= 17; level++)
+		{
+			Set(counters[Car.m_nRankingMode], Car.m_nRankingMode == 0 ? -100000 : 99);
+			host.Run("wait 0.3");
+			Assert.StartsWith("Level " + level + " : ", Car.m_MissionLabel.text);
+			Assert.Contains(" " + last[Car.m_nRankingMode].ToString("N0", System.Globalization.CultureInfo.InvariantCulture), Car.m_MissionLabel.text);
+		}
 		Car.m_fPlayTime = -1f;
 		host.Run("wait 2");
 		Assert.Equal(Vector3.one, Car.m_ResultRanking.transform.GetChild(0).localScale);
-		Assert.Contains("Level 2", host.Run("show"));
+		Assert.Contains("Level 17", host.Run("show"));
 		Assert.True(PlayerPrefs.GetInt("RankingScore") >= 1000);
 		host.Run("wait 1.5", "send ResultRanking GameRestart", "wait 0.5");
 		Assert.Equal("Lobby", PlayerLoop.loadedScene);
@@ -149,7 +177,12 @@ public class RaceTests
 		Assert.Equal(1000, PlayerPrefs.GetInt("Gold"));
 		Assert.Contains("Reward1: X 1,000", host.Run("show"));
 
-		host.Run("send ResultStage GameRestart", "wait 1", "send ResultStage SelectCard 1", "wait 3");
+		host.Run("send ResultStage GameRestart", "wait 1");
+		// A tap on a dealt card hands SelectCard the card itself.
+		GameResult result = GameObject.Find("ResultStage").GetComponent<GameResult>();
+		result.SendMessage("SelectCard", result.m_CardItem[1].gameObject);
+		host.Run("wait 3");
+		Assert.Equal(1, result.m_nSelectCard);
 		Assert.Equal(1, PlayerPrefs.GetInt("Card"));
 		Assert.True(PlayerPrefs.GetInt("CardInventory000") % 12 / 4 < 2);
 		host.Run("send ResultStage PremiumPopup", "wait 0.3");
