@@ -106,8 +106,8 @@ public class ItemSelect : MonoBehaviour {
 						m_ItemObject[i].localPosition -= Vector3.Lerp(m_ItemObject[i / 3 * 3 + 2].localPosition, Vector3.zero, 0.75f);
 					// At a low frame rate the last reel may make no wrap after its 35 mark, so from
 					// the stop mark it shows the drawn reward all the same.
-					if(m_fRealTimer >= 45f + i / 3 * 6)
-						m_ItemObject[i / 3 * 3 + 2].GetComponent<UISprite>().spriteName = "lobyscene_lucky_" + m_Reward[i / 3].ToString("000");
+					if(i == i / 3 * 3 + 2 && m_fRealTimer >= 45f + i / 3 * 6)
+						m_ItemObject[i].GetComponent<UISprite>().spriteName = "lobyscene_lucky_" + m_Reward[i / 3].ToString("000");
 				}
 				
 				// A reel that falls below -210 wraps up by 630, three 210-high cells, so three

@@ -151,13 +151,15 @@ public class PlayerControl : MonoBehaviour
 		const float max =  0.5f * 2;	// OFFSET
 
 		Vector3 v3 = m_Position;
+		// The player's limits are its inset, so it never sits between the inset and the limit.
+		float inset = m_bIsPlayer ? 0.5f * 0.25f : 0f;	// OFFSET
 
-		if ( fPos < min + (m_bIsPlayer ? 0.5f * 0.25f : 0f) )
+		if ( fPos < min + inset )
 		{
 			if ( m_bIsPlayer ) v3.z = min + 0.5f * 0.25f;		// OFFSET
 			else               v3.z = min;
 		}
-		else if ( max - (m_bIsPlayer ? 0.5f * 0.25f : 0f) < fPos )
+		else if ( max - inset < fPos )
 		{
 			if ( m_bIsPlayer ) v3.z = max - 0.5f * 0.25f;		// OFFSET
 			else               v3.z = max;
