@@ -22,7 +22,7 @@ public class LobbyControl : MonoBehaviour {
 	void Start () {
 		if(PlayerPrefs.GetInt("BGM_ON") == 0) m_BGM.Play();
 		// A non-zero RalratroInventory moves the starting state from 0 to 1.
-		if(m_nLobbyState == 0 && PlayerPrefs.GetInt("RalratroInventory") != 0) m_nLobbyState = 1;
+		if(m_nLobbyState == STATE.SELECT_STAGE && PlayerPrefs.GetInt("RalratroInventory") != 0) m_nLobbyState = STATE.READY_STAGE;
 		SetState(m_nLobbyState);
 	}
 	

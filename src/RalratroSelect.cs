@@ -431,7 +431,7 @@ public class RalratroSelect : MonoBehaviour {
 		if (m_bSelectColor) OpenColorPanel();
 
 		m_SelectCamera.SetActive(false);
-		m_LobbyControl.SetState(1);
+		m_LobbyControl.SetState(LobbyControl.STATE.READY_STAGE);
 		ChangeUI();
 
 		Singleton<SoundManager>.Instance.PlaySound(5);

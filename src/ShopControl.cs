@@ -559,8 +559,8 @@ public class ShopControl : MonoBehaviour
 			}
 			else
 			{
-				PlayerPrefs.SetInt("Mineral", Mathf.Clamp(PlayerPrefs.GetInt("Mineral") - ShopControl.m_Price[this.m_nSelectItem + this.m_nSelectTap * 4], 0, 2147483647));
-				PlayerPrefs.SetInt("Gold", Mathf.Clamp(PlayerPrefs.GetInt("Gold") + ShopControl.m_Goods[this.m_nSelectItem + this.m_nSelectTap * 4], 0, 2147483647));
+				PlayerPrefs.SetInt("Mineral", Mathf.Clamp(PlayerPrefs.GetInt("Mineral") - ShopControl.m_Price[this.m_nSelectItem + this.m_nSelectTap * 4], 0, int.MaxValue));
+				PlayerPrefs.SetInt("Gold", Mathf.Clamp(PlayerPrefs.GetInt("Gold") + ShopControl.m_Goods[this.m_nSelectItem + this.m_nSelectTap * 4], 0, int.MaxValue));
 			}
 			break;
 		case 2:
@@ -570,8 +570,8 @@ public class ShopControl : MonoBehaviour
 			}
 			else
 			{
-				PlayerPrefs.SetInt("Mineral", Mathf.Clamp(PlayerPrefs.GetInt("Mineral") - ShopControl.m_Price[this.m_nSelectItem + this.m_nSelectTap * 4], 0, 2147483647));
-				PlayerPrefs.SetInt("Cube", Mathf.Clamp(PlayerPrefs.GetInt("Cube") + ShopControl.m_Goods[this.m_nSelectItem + this.m_nSelectTap * 4], 0, 2147483647));
+				PlayerPrefs.SetInt("Mineral", Mathf.Clamp(PlayerPrefs.GetInt("Mineral") - ShopControl.m_Price[this.m_nSelectItem + this.m_nSelectTap * 4], 0, int.MaxValue));
+				PlayerPrefs.SetInt("Cube", Mathf.Clamp(PlayerPrefs.GetInt("Cube") + ShopControl.m_Goods[this.m_nSelectItem + this.m_nSelectTap * 4], 0, int.MaxValue));
 			}
 			break;
 		case 3:
@@ -595,7 +595,7 @@ public class ShopControl : MonoBehaviour
 				}
 				else
 				{
-					PlayerPrefs.SetInt("Gold", Mathf.Clamp(PlayerPrefs.GetInt("Gold") - array[this.m_nSelectPilot], 0, 2147483647));
+					PlayerPrefs.SetInt("Gold", Mathf.Clamp(PlayerPrefs.GetInt("Gold") - array[this.m_nSelectPilot], 0, int.MaxValue));
 					PlayerPrefs.SetInt("Pilot" + this.m_nSelectPilot.ToString("000"), 1);
 				}
 			}

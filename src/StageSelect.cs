@@ -160,7 +160,7 @@ public class StageSelect : MonoBehaviour {
 
 		if(m_bEnabled == false) {
 
-			if(m_LobbyControl.m_nLobbyState == 1) {
+			if(m_LobbyControl.m_nLobbyState == LobbyControl.STATE.READY_STAGE) {
 
 				Init();
 			}
@@ -524,7 +524,7 @@ public class StageSelect : MonoBehaviour {
 
 			m_BonusInfo.CloseStageInfo();
 
-			m_LobbyControl.SetState(4);
+			m_LobbyControl.SetState(LobbyControl.STATE.LUCKY_SELECT);
 
 			Singleton<SoundManager>.Instance.PlaySound(5);
 
