@@ -278,11 +278,9 @@ public class ShopControl : MonoBehaviour
 	private void SetupPilot(int index)
 	{
 		this.m_nSelectPilot = index;
-		GameObject[] selectPItem = this.m_SelectPItem;
-		for (int i = 0; i < selectPItem.Length; i++)
+		for (int i = 0; i < this.m_SelectPItem.Length; i++)
 		{
-			GameObject gameObject = selectPItem[i];
-			gameObject.SetActive(false);
+			this.m_SelectPItem[i].SetActive(false);
 		}
 		this.m_SelectPItem[index].SetActive(true);
 		this.m_TargetSprite[2].spriteName = ShopControl.m_SpriteName[index + 12];
@@ -394,11 +392,9 @@ public class ShopControl : MonoBehaviour
 	private void SetupItem(int index)
 	{
 		this.m_nSelectItem = index;
-		UISprite[] selectItem = this.m_SelectItem;
-		for (int i = 0; i < selectItem.Length; i++)
+		for (int i = 0; i < this.m_SelectItem.Length; i++)
 		{
-			UISprite uISprite = selectItem[i];
-			uISprite.alpha = 0f;
+			this.m_SelectItem[i].alpha = 0f;
 		}
 		this.m_SelectItem[index].alpha = 1f;
 		// The card pack tab has two images for four items, so index / 2 + 10 maps items 0-1 and
@@ -431,11 +427,9 @@ public class ShopControl : MonoBehaviour
 	public void SetupTap(int index)
 	{
 		this.m_nSelectTap = index;
-		UISprite[] tapSprite = this.m_TapSprite;
-		for (int i = 0; i < tapSprite.Length; i++)
+		for (int i = 0; i < this.m_TapSprite.Length; i++)
 		{
-			UISprite uISprite = tapSprite[i];
-			uISprite.alpha = 0.5f;
+			this.m_TapSprite[i].alpha = 0.5f;
 		}
 		this.m_TapSprite[index].alpha = 1f;
 		switch (index)
@@ -521,22 +515,22 @@ public class ShopControl : MonoBehaviour
 		switch (this.m_nSelectTap)
 		{
 		case 0:
-			this.m_MiniPopup.SetupPopup("미네랄을 구입하시겠습니까?", new MiniPopup.onCompleteDele(this.PurchaseOK));
+			this.m_MiniPopup.SetupPopup("미네랄을 구입하시겠습니까?", this.PurchaseOK);
 			break;
 		case 1:
-			this.m_MiniPopup.SetupPopup("골드를 구입하시겠습니까?", new MiniPopup.onCompleteDele(this.PurchaseOK));
+			this.m_MiniPopup.SetupPopup("골드를 구입하시겠습니까?", this.PurchaseOK);
 			break;
 		case 2:
-			this.m_MiniPopup.SetupPopup("큐브를 구입하시겠습니까?", new MiniPopup.onCompleteDele(this.PurchaseOK));
+			this.m_MiniPopup.SetupPopup("큐브를 구입하시겠습니까?", this.PurchaseOK);
 			break;
 		case 3:
-			this.m_MiniPopup.SetupPopup("파일럿을 구입하시겠습니까?", new MiniPopup.onCompleteDele(this.PurchaseOK));
+			this.m_MiniPopup.SetupPopup("파일럿을 구입하시겠습니까?", this.PurchaseOK);
 			break;
 		case 4:
-			this.m_MiniPopup.SetupPopup("카드팩을 구입하시겠습니까?", new MiniPopup.onCompleteDele(this.PurchaseOK));
+			this.m_MiniPopup.SetupPopup("카드팩을 구입하시겠습니까?", this.PurchaseOK);
 			break;
 		case 5:
-			this.m_MiniPopup.SetupPopup("세트 아이템을 구입하시겠습니까?", new MiniPopup.onCompleteDele(this.PurchaseOK));
+			this.m_MiniPopup.SetupPopup("세트 아이템을 구입하시겠습니까?", this.PurchaseOK);
 			break;
 		}
 	}
@@ -580,7 +574,7 @@ public class ShopControl : MonoBehaviour
 			{
 				// Gold price per pilot, indexed by m_nSelectPilot, the figures m_PilotLabel shows, so
 				// it must keep six entries in pilot order.
-				int[] array = new int[]
+				int[] goldPrice = new int[]
 				{
 					3000,
 					50000,
@@ -589,13 +583,13 @@ public class ShopControl : MonoBehaviour
 					200000,
 					450000
 				};
-				if (PlayerPrefs.GetInt("Gold") < array[this.m_nSelectPilot])
+				if (PlayerPrefs.GetInt("Gold") < goldPrice[this.m_nSelectPilot])
 				{
 					this.m_PopupGold.PopupOn();
 				}
 				else
 				{
-					PlayerPrefs.SetInt("Gold", Mathf.Clamp(PlayerPrefs.GetInt("Gold") - array[this.m_nSelectPilot], 0, int.MaxValue));
+					PlayerPrefs.SetInt("Gold", Mathf.Clamp(PlayerPrefs.GetInt("Gold") - goldPrice[this.m_nSelectPilot], 0, int.MaxValue));
 					PlayerPrefs.SetInt("Pilot" + this.m_nSelectPilot.ToString("000"), 1);
 				}
 			}

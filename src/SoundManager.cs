@@ -57,17 +57,17 @@ public class SoundManager : Singleton<SoundManager>
 	{
 		// A player object is created even when effects are muted, so callers always get a non-null
 		// SoundPlayer.
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.m_SoundPlayer) as GameObject;
+		GameObject player = UnityEngine.Object.Instantiate(this.m_SoundPlayer) as GameObject;
 		// A value of 1 mutes here: the player gets no clip and returns right away.
 		if (PlayerPrefs.GetInt("SE_ON") == 1)
 		{
-			return gameObject.GetComponent<SoundPlayer>();
+			return player.GetComponent<SoundPlayer>();
 		}
-		gameObject.GetComponent<SoundPlayer>().m_Clip = this.m_SoundList[index];
-		gameObject.GetComponent<SoundPlayer>().m_fDelay = delay;
-		gameObject.GetComponent<SoundPlayer>().m_bLoop = loop;
-		gameObject.GetComponent<SoundPlayer>().m_fVolume = volume;
-		return gameObject.GetComponent<SoundPlayer>();
+		player.GetComponent<SoundPlayer>().m_Clip = this.m_SoundList[index];
+		player.GetComponent<SoundPlayer>().m_fDelay = delay;
+		player.GetComponent<SoundPlayer>().m_bLoop = loop;
+		player.GetComponent<SoundPlayer>().m_fVolume = volume;
+		return player.GetComponent<SoundPlayer>();
 	}
 
 	public float GetSoundLength(int index)
