@@ -98,18 +98,18 @@ public class CampSelect : MonoBehaviour
 		m_SelectCar[index].SetActive(!m_SelectCar[index].activeSelf);
 		m_SelectRobot[index].SetActive(!m_SelectRobot[index].activeSelf);
 
-		GameObject go1 = Instantiate(m_fxTransform) as GameObject;
-		go1.transform.parent = m_SelectCar[index].transform.parent;
+		GameObject effect = Instantiate(m_fxTransform) as GameObject;
+		effect.transform.parent = m_SelectCar[index].transform.parent;
 		// Layer 29 + index puts the effect on the same layer as that camp's select camera; the
 		// children need the same layer.
-		go1.layer = 29 + index;
-		for (int i = 0; i < go1.transform.childCount; i++)
+		effect.layer = 29 + index;
+		for (int i = 0; i < effect.transform.childCount; i++)
 		{
-			go1.transform.GetChild(i).gameObject.layer = 29 + index;
+			effect.transform.GetChild(i).gameObject.layer = 29 + index;
 		}
-		go1.transform.localPosition = Vector3.zero;
-		go1.transform.localScale = Vector3.one * 0.7f;
-		go1.AddComponent<AutoDestroyer>().DELAY = 2f;
+		effect.transform.localPosition = Vector3.zero;
+		effect.transform.localScale = Vector3.one * 0.7f;
+		effect.AddComponent<AutoDestroyer>().DELAY = 2f;
 
 		Singleton<SoundManager>.Instance.PlaySound(3);
 	}

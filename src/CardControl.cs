@@ -420,26 +420,26 @@ public class CardControl : MonoBehaviour {
 		for( int i=0; i<PlayerPrefs.GetInt("Card"); i++ ) {
 			if( count1 < m_nCardCount1 ) {
 				int data = PlayerPrefs.GetInt( "CardInventory"+i.ToString("000") );
-				int equp = 0;
+				int nLevel = 0;
 				if( data >= 500000 ) {
 					data -= 500000;
-					equp = 5;
+					nLevel = 5;
 				}
 				if( data >= 400000 ) {
 					data -= 400000;
-					equp = 4;
+					nLevel = 4;
 				}
 				if( data >= 300000 ) {
 					data -= 300000;
-					equp = 3;
+					nLevel = 3;
 				}
 				if( data >= 200000 ) {
 					data -= 200000;
-					equp = 2;
+					nLevel = 2;
 				}
 				if( data >= 100000 ) {
 					data -= 100000;
-					equp = 1;
+					nLevel = 1;
 				}
 				if( data >= 10000 ) {
 					// Only entries that fall within the current page of six are shown. count%6
@@ -450,7 +450,7 @@ public class CardControl : MonoBehaviour {
 						m_CardItem1[count1%6].m_nCardIndex = i;
 						// Unpacking: target = data/12, skill = data%4, grade = data/4%3. For 42
 						// this gives target 3, skill 2, grade 1.
-						m_CardItem1[count1%6].SetCard( data / 12 , data % 4, data / 4 % 3, equp, true, false);
+						m_CardItem1[count1%6].SetCard( data / 12 , data % 4, data / 4 % 3, nLevel, true, false);
 						m_CardItem1[count1%6].SetEffect( 0 );
 					}
 					count1++;
@@ -458,32 +458,32 @@ public class CardControl : MonoBehaviour {
 			}
 			if( count2 < m_nCardCount2 ) {
 				int data = PlayerPrefs.GetInt( "CardInventory"+i.ToString("000") );
-				int equp = 0;
+				int nLevel = 0;
 				if( data >= 500000 ) {
 					data -= 500000;
-					equp = 5;
+					nLevel = 5;
 				}
 				if( data >= 400000 ) {
 					data -= 400000;
-					equp = 4;
+					nLevel = 4;
 				}
 				if( data >= 300000 ) {
 					data -= 300000;
-					equp = 3;
+					nLevel = 3;
 				}
 				if( data >= 200000 ) {
 					data -= 200000;
-					equp = 2;
+					nLevel = 2;
 				}
 				if( data >= 100000 ) {
 					data -= 100000;
-					equp = 1;
+					nLevel = 1;
 				}
 				if( data < 10000 ) {
 					if( count2 >= m_nListPage2 && count2 < m_nListPage2 + 6 ) {
 						m_CardItem2[count2%6].gameObject.SetActive( true );
 						m_CardItem2[count2%6].m_nCardIndex = i;
-						m_CardItem2[count2%6].SetCard( data / 12 , data % 4, data / 4 % 3, equp, false, false);
+						m_CardItem2[count2%6].SetCard( data / 12 , data % 4, data / 4 % 3, nLevel, false, false);
 						m_CardItem2[count2%6].SetEffect( 0 );
 					}
 					count2++;

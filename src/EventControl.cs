@@ -255,14 +255,14 @@ public class EventControl : MonoBehaviour {
 		
 		// 추가 S등급 획득
 		
-		int temp = PlayerPrefs.GetInt("RalratroInventory");
+		int nInventory = PlayerPrefs.GetInt("RalratroInventory");
 		
 		if(m_nSelectRalratro >= 10)
-			temp = PlayerPrefs.GetInt("RalratroInventory1");
+			nInventory = PlayerPrefs.GetInt("RalratroInventory1");
 		
 		// RalratroInventory keeps 3 bits per ralratro. Bit index*3 + 2 records that the S-grade is
 		// owned. Mecards 10 and up are read from RalratroInventory1.
-		if(((temp >> (m_nSelectRalratro * 3 + 2)) & 1) == 1) {
+		if(((nInventory >> (m_nSelectRalratro * 3 + 2)) & 1) == 1) {
 			int select3 = Random.Range(0, 4);
 			// The +8 offset gives (code/4)%3 = 2, the tier shown on the revealed card.
 			PlayerPrefs.SetInt("CardInventory" + PlayerPrefs.GetInt("Card").ToString("000"), select3 + m_nSelectRalratro * 12 + 8);
@@ -324,12 +324,12 @@ public class EventControl : MonoBehaviour {
 			m_Car.SetActive(false);
 			
 			for(int i=0;i<20;i++) {
-				int temp = PlayerPrefs.GetInt("RalratroInventory");
+				int nInventory = PlayerPrefs.GetInt("RalratroInventory");
 				if(i>=10)
-					temp = PlayerPrefs.GetInt("RalratroInventory1");
+					nInventory = PlayerPrefs.GetInt("RalratroInventory1");
 
 				// The hold marker is shown for each ralratro whose S-grade bit is set.
-				if(((temp >> (i * 3 + 2)) & 1) == 1) {
+				if(((nInventory >> (i * 3 + 2)) & 1) == 1) {
 					m_EventItem[i].m_MecaHold.SetActive(true);
 				} else {
 					m_EventItem[i].m_MecaHold.SetActive(false);

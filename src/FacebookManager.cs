@@ -127,19 +127,19 @@ public class FacebookManager : Singleton<FacebookManager>
 	private void PermissionCallback(FBResult result)
 	{
 		Dictionary<string, object> json = Json.Deserialize(result.Text) as Dictionary<string, object>;
-		object nameH;
-		List<object> resultL = new List<object>();
+		object data;
+		List<object> permissions = new List<object>();
 		
-		if(json.TryGetValue("data", out nameH))
+		if(json.TryGetValue("data", out data))
 		{
-			resultL = (List<object>)nameH;
+			permissions = (List<object>)data;
 		}
 		// Only the first permission entry is checked; an empty or missing data list makes this
 		// index throw.
-		Dictionary<string, object> nameDic = (Dictionary<string, object>)resultL[0];
-		object score;
+		Dictionary<string, object> permission = (Dictionary<string, object>)permissions[0];
+		object granted;
 		// The friend list is fetched only when publish_actions is present in that entry.
-		if(nameDic.TryGetValue("publish_actions", out score))
+		if(permission.TryGetValue("publish_actions", out granted))
 		{
 			OnLoggedIn();
 		}
@@ -192,10 +192,8 @@ public class FacebookManager : Singleton<FacebookManager>
 	{
 		if(FB.IsLoggedIn)
 		{
-			Dictionary<string, string> formD;
-			Dictionary<string, string> nameH2 = new Dictionary<string, string>();
-			nameH2.Add("score", score.ToString());
-			formD = nameH2;
+			Dictionary<string, string> formD = new Dictionary<string, string>();
+			formD.Add("score", score.ToString());
 			
 			FB.API ("/me/scores", Facebook.HttpMethod.POST, delegate (FBResult result) 
 			{
@@ -288,11 +286,11 @@ public class FacebookManager : Singleton<FacebookManager>
 		{
 				if (result != null) {
 						Dictionary<string, object> resultD = Json.Deserialize (result.Text) as Dictionary<string, object>;
-						object canceledO = 0;
+						object value = 0;
 
-						if (resultD.TryGetValue ("cancelled", out canceledO)) {
+						if (resultD.TryGetValue ("cancelled", out value)) {
 								Util.Log ("Request cancelled");
-						} else if (resultD.TryGetValue ("request", out canceledO)) {
+						} else if (resultD.TryGetValue ("request", out value)) {
 								Util.Log ("Request sent");
 						}
 				}

@@ -153,7 +153,7 @@ public class ItemSelect : MonoBehaviour {
 				{
 					Singleton<SoundManager>.Instance.PlaySound(9);
 					m_BackGroundEffect.SetActive(true);
-					Singleton<TweenManager>.Instance.TABegin(m_BackGroundEffect, 0.05f, 0f, UITweener.Method.BounceIn);;
+					Singleton<TweenManager>.Instance.TABegin(m_BackGroundEffect, 0.05f, 0f, UITweener.Method.BounceIn);
 					m_BackGroundEffect.GetComponent<TweenAlpha>().style = UITweener.Style.PingPong;
 				}
 				m_BackGroundEffect.transform.Rotate(0f, 0f, 2f);
@@ -217,11 +217,11 @@ public class ItemSelect : MonoBehaviour {
 			for(int i = 0; i < 3; ++i)
 			{
 				if(m_Reward[i] == 30) continue;
-				int Rand = Random.Range(0, 100);
+				int nRandom = Random.Range(0, 100);
 				// Upgrade odds grow with m_Repeat: on the first draw 4% give tier 3 and 12% tier
 				// 2; at m_Repeat 5 it is 14% and 28%.
-				if(Rand < 4 + m_Repeat * 2) m_Reward[i] += 2;
-				else if(Rand < 16 + m_Repeat * 8) m_Reward[i] += 1;
+				if(nRandom < 4 + m_Repeat * 2) m_Reward[i] += 2;
+				else if(nRandom < 16 + m_Repeat * 8) m_Reward[i] += 1;
 			}
 			
 			m_Repeat++;

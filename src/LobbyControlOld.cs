@@ -40,8 +40,8 @@ public class LobbyControlOld : MonoBehaviour
 		{
 			m_bStartGame = true;
 			// The GameObject's name must parse as an integer, or int.Parse throws.
-			int Stage = int.Parse(go.name);
-			PlayerPrefs.SetInt("GameMode", Stage);
+			int nMode = int.Parse(go.name);
+			PlayerPrefs.SetInt("GameMode", nMode);
 			PlayerPrefs.SetInt("GameMap", Random.Range(0, 4));
 			m_nSelectRalratro = Random.Range(0, 10);
 			Debug.Log(m_nSelectRalratro);
@@ -205,16 +205,16 @@ public class LobbyControlOld : MonoBehaviour
 		RalratroVehicleList[(m_nSelectRalratro + 1) % 3].transform.localPosition = new Vector3(-2f, 0f, 0f);
 		RalratroVehicleList[(m_nSelectRalratro + 2) % 3].transform.localPosition = new Vector3(2f, 0f, 0f);
 		
-		GameObject Go = Instantiate(m_fxTransform) as GameObject;
-		Go.transform.parent = m_Ralratro.transform;
-		Go.layer = 11;
+		GameObject effect = Instantiate(m_fxTransform) as GameObject;
+		effect.transform.parent = m_Ralratro.transform;
+		effect.layer = 11;
 		// Instantiated children keep their prefab layer, so each direct child is set to 11 as
 		// well; deeper children are not changed.
-		for(int i = 0; i < Go.transform.childCount; ++i) Go.transform.GetChild(i).gameObject.layer = 11;
-		Go.transform.localPosition = new Vector3(0f, -0.2199828f, 1.299997f);
-		Go.transform.localScale = Vector3.one * 0.7f;
+		for(int i = 0; i < effect.transform.childCount; ++i) effect.transform.GetChild(i).gameObject.layer = 11;
+		effect.transform.localPosition = new Vector3(0f, -0.2199828f, 1.299997f);
+		effect.transform.localScale = Vector3.one * 0.7f;
 		// AutoDestroyer removes the effect after 2 seconds so repeated transforms do not pile up.
-		Go.AddComponent<AutoDestroyer>().DELAY = 2f;
+		effect.AddComponent<AutoDestroyer>().DELAY = 2f;
 		
 		Singleton<SoundManager>.Instance.PlaySound(3);
 	}

@@ -128,7 +128,7 @@ public class RalratroSelect : MonoBehaviour {
 
 		SetPosition(m_nSelectRalratro);
 
-		string[] m_ModeIconList = {
+		string[] modeIcon = {
 			"title_mode_time001", 
 			"title_mode_gold001", 
 			"title_mode_hurdle001", 
@@ -137,9 +137,9 @@ public class RalratroSelect : MonoBehaviour {
 			string.Empty,
 			"lv_bg002"
 		};
-		m_InfoIcon.spriteName = "lobyscene_" + (m_ModeIconList[PlayerPrefs.GetInt("GameMode")]);
+		m_InfoIcon.spriteName = "lobyscene_" + (modeIcon[PlayerPrefs.GetInt("GameMode")]);
 
-		string[] m_ModeNameList = {
+		string[] modeName = {
 			"마라톤모드", 
 			"아이템모드", 
 			"장애물모드", 
@@ -180,22 +180,22 @@ public class RalratroSelect : MonoBehaviour {
 		m_SkillIcon1.spriteName = "mecascene_skill_" + m_nSelectRalratro.ToString();
 		m_SkillIcon2.spriteName = "mecascene_skill_" + (m_nSelectRalratro).ToString() + "_1";
 
-		int m_CheckInven = PlayerPrefs.GetInt("RalratroInventory");
+		int nInventory = PlayerPrefs.GetInt("RalratroInventory");
 		// Mecards 10 and up read a second inventory int. The bit index stays ralratro * 3 + grade,
 		// so a ralratro at or above 10 uses bit 30 or higher, and C# takes the shift count modulo
 		// 32.
-		if (m_nSelectRalratro >= 10) m_CheckInven = PlayerPrefs.GetInt("RalratroInventory1");
+		if (m_nSelectRalratro >= 10) nInventory = PlayerPrefs.GetInt("RalratroInventory1");
 		for (int i = 0; i < 3; ++i) {
 			// Bit ralratro * 3 + grade set means that grade is owned; e.g. ralratro 2, grade 1 tests
 			// bit 7.
-			if (((m_CheckInven >> (m_nSelectRalratro * 3 + i)) & 1) == 0) m_GradeLock[i].alpha = 1.0f;
+			if (((nInventory >> (m_nSelectRalratro * 3 + i)) & 1) == 0) m_GradeLock[i].alpha = 1.0f;
 			else m_GradeLock[i].alpha = 0.0f;
 
 			m_GradeIcon[i].spriteName = "mecascene_grade_002";
 		}
 		m_GradeIcon[m_nSelectGrade].spriteName = "mecascene_grade_001";
 
-		if (((m_CheckInven >> (m_nSelectRalratro * 3 + m_nSelectGrade)) & 1) == 0) {
+		if (((nInventory >> (m_nSelectRalratro * 3 + m_nSelectGrade)) & 1) == 0) {
 			m_PurchaseButton.SetActive(true);
 			m_ReadyButton.SetActive(false);
 
@@ -213,93 +213,93 @@ public class RalratroSelect : MonoBehaviour {
 			m_PurchaseButton.SetActive(false);
 			m_ReadyButton.SetActive(true);
 
-			string[] m_SkillName = new string[] {
+			string[] skillName = new string[] {
 				"블리자드 소드", "미스릴 아머", "네크로맨서", "볼트 스파이크", "자이언트 슬랩", "모래 회오리", "플레임 댄스", "파이어 데거", "프리징 팡", "윙 블레이드",
 				"섬광 폭발", "번개의 화살", "베놈 스프레이", "어둠의 창", "샤크 로드", "아이스 샷", "폭발 부적", "트윈스 아바타", "서먼 배트", "블러드 카니발",
 				"마하 스피드", "블레이징 로드", "크리티컬 범프", "데저트 템페스트", "광속 이동", "광포한 해일", "지옥불의 부름", "도깨비 방망이", "스파클링 썬더", "크로키 커터",
 				"슈퍼 터보", "해일의 습격", "페더 슛", "하이 피치", "타이 바인", "페이탈 크로커", "스트림 슈터", "스티키 샷", "로어 가드", "테일 썬더"
 			};
-			m_RightInfo[ 0].text = "[FD89C5]스킬(적) : " + m_SkillName[ m_nSelectRalratro * 2].ToString() + "[-]";
-			m_RightInfo[ 1].text = "[89D8FD]스킬(청) : " + m_SkillName[ m_nSelectRalratro * 2 + 1].ToString() + "[-]";
+			m_RightInfo[ 0].text = "[FD89C5]스킬(적) : " + skillName[ m_nSelectRalratro * 2] + "[-]";
+			m_RightInfo[ 1].text = "[89D8FD]스킬(청) : " + skillName[ m_nSelectRalratro * 2 + 1] + "[-]";
 		}
 
-		string[] m_GradeString = new string[] { "B", "A", "S", "50M", "150M", "300M", "1,000원", "3,000원" , "6,000원"};
-		string[] m_RalratroString = new string[] { "에반", "타나토스", "타이탄", "피닉스", "테로", "윙톡", "베노사", "킹죠스", "캉시", "나백작", "슈마", "알타", 
+		string[] gradeName = new string[] { "B", "A", "S", "50M", "150M", "300M", "1,000원", "3,000원" , "6,000원"};
+		string[] ralratroName = new string[] { "에반", "타나토스", "타이탄", "피닉스", "테로", "윙톡", "베노사", "킹죠스", "캉시", "나백작", "슈마", "알타", 
 			"미리내", "무간", "크로키", "타돌", "피코", "쿠루기", "크라켄", "카이온"};
-		string[] m_NickName = new string[] {"나찬", "반다인", "리안", "나찬", "이소벨", "나찬", "반다인", "이소벨", "다비", "다나", "나찬",
+		string[] nickName = new string[] {"나찬", "반다인", "리안", "나찬", "이소벨", "나찬", "반다인", "이소벨", "다비", "다나", "나찬",
 			"나찬", "나찬", "나찬", "나찬", "나찬", "나찬", "나찬", "나찬", "나찬"};
-		string[] m_PilotIc = new string[] { "ch001", "ch002", "ch004", "ch001", "ch005", "ch001", "ch002", "ch005", "ch006", "ch003", "ch001",
+		string[] pilotIcon = new string[] { "ch001", "ch002", "ch004", "ch001", "ch005", "ch001", "ch002", "ch005", "ch006", "ch003", "ch001",
 			"ch001", "ch001", "ch001", "ch001", "ch001", "ch001", "ch001", "ch001", "ch001"};
-		string[] m_NationName = new string[] { "블루랜드", "블랙미러", "레드홀", "레드홀", "블루랜드", "레드홀", "블랙미러", "블루랜드", "블랙미러", "블랙미러", "레드홀",
+		string[] nationName = new string[] { "블루랜드", "블랙미러", "레드홀", "레드홀", "블루랜드", "레드홀", "블랙미러", "블루랜드", "블랙미러", "블랙미러", "레드홀",
 			"레드홀", "블루랜드", "블랙미러", "블루랜드", "블루랜드", "레드홀", "블랙미러", "블루랜드", "블루랜드" };
 		Color[] colorList = new Color[] {
 			new Color(0.298f, 0.714f, 0.996f, 1.0f),
 			new Color(0.302f, 0.686f, 0.169f, 1.0f),
 			new Color(0.878f, 0.678f, 0.122f, 1.0f)
 		};
-		m_PurchaseInfo[0].text = m_GradeString[m_nSelectGrade];
-		m_PurchaseInfo[1].text = m_RalratroString[m_nSelectRalratro] + "(" + m_GradeString[m_nSelectGrade] + "등급)";
-		m_PurchaseInfo[2].text = m_NationName[m_nSelectRalratro];
+		m_PurchaseInfo[0].text = gradeName[m_nSelectGrade];
+		m_PurchaseInfo[1].text = ralratroName[m_nSelectRalratro] + "(" + gradeName[m_nSelectGrade] + "등급)";
+		m_PurchaseInfo[2].text = nationName[m_nSelectRalratro];
 
-		m_RalratroInfo[0].text = "메카니멀 : " + m_RalratroString[m_nSelectRalratro] + "(" + m_GradeString[m_nSelectGrade] + "등급)";
-		m_RalratroInfo[1].text = "닉네임 : " + m_NickName[m_nSelectRalratro];
+		m_RalratroInfo[0].text = "메카니멀 : " + ralratroName[m_nSelectRalratro] + "(" + gradeName[m_nSelectGrade] + "등급)";
+		m_RalratroInfo[1].text = "닉네임 : " + nickName[m_nSelectRalratro];
 
 		m_PurchaseInfo[0].color = colorList[m_nSelectGrade];
 		m_PurchaseInfo[1].color = colorList[m_nSelectGrade];
 		m_RalratroInfo[0].color = colorList[m_nSelectGrade];
 
-		m_PilotIcon.spriteName = "mecascene_info_r_" + m_PilotIc[m_nSelectRalratro];
+		m_PilotIcon.spriteName = "mecascene_info_r_" + pilotIcon[m_nSelectRalratro];
 
-		int[] m_TmpVal = new int[4];
+		int[] cardBonus = new int[4];
 		for (int i = 0; i < PlayerPrefs.GetInt("Card"); ++i) {
-			int CardTypeThousand = PlayerPrefs.GetInt("CardInventory" + i.ToString("000"));
+			int nCard = PlayerPrefs.GetInt("CardInventory" + i.ToString("000"));
 			bool bUse = false;
-			int m_iCharLevel = 0;
+			int nLevel = 0;
 			{
 				// Card values stack a level in the hundred-thousands, a 10000 "in use" flag and a
 				// card type below that. The checks run from highest to lowest so each subtraction
 				// leaves the lower parts; e.g. 310026 gives level 3, in use, type 26.
-				if (CardTypeThousand >= 500000) {
-					CardTypeThousand -= 500000;
-					m_iCharLevel = 5;
+				if (nCard >= 500000) {
+					nCard -= 500000;
+					nLevel = 5;
 				}
-				if (CardTypeThousand >= 400000) {
-					CardTypeThousand -= 400000;
-					m_iCharLevel = 4;
+				if (nCard >= 400000) {
+					nCard -= 400000;
+					nLevel = 4;
 				}
-				if (CardTypeThousand >= 300000) {
-					CardTypeThousand -= 300000;
-					m_iCharLevel = 3;
+				if (nCard >= 300000) {
+					nCard -= 300000;
+					nLevel = 3;
 				}
-				if (CardTypeThousand >= 200000) {
-					CardTypeThousand -= 200000;
-					m_iCharLevel = 2;
+				if (nCard >= 200000) {
+					nCard -= 200000;
+					nLevel = 2;
 				}
-				if (CardTypeThousand >= 100000) {
-					CardTypeThousand -= 100000;
-					m_iCharLevel = 1;
+				if (nCard >= 100000) {
+					nCard -= 100000;
+					nLevel = 1;
 				}
-				if (CardTypeThousand >= 10000) {
+				if (nCard >= 10000) {
 					bUse = true;
-					CardTypeThousand -= 10000;
+					nCard -= 10000;
 				}
 			}
 			if (bUse) {
 				// Each ralratro owns 12 consecutive card types, and type % 4 picks the stat slot
 				// (speed, accel, max speed, armor). A later matching card overwrites an earlier
 				// one in the same slot instead of adding to it.
-				if (CardTypeThousand / 12 == m_nSelectRalratro) {
+				if (nCard / 12 == m_nSelectRalratro) {
 					// The option value grows by 20% per level and is floored; e.g. option 10 at
 					// level 3 gives floor(10 * 1.6) = 16.
-					m_TmpVal[CardTypeThousand % 4] = Mathf.FloorToInt((float)Singleton<RalratroData>.Instance.m_nCardOption[CardTypeThousand] * (1.0f + 0.2f * m_iCharLevel));
+					cardBonus[nCard % 4] = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nCardOption[nCard] * (1.0f + 0.2f * nLevel));
 				}
 			}
 		}
 
-		m_StatusInfo[0].text = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nSpeed[m_nSelectRalratro * 3 + m_nSelectGrade]).ToString() + "[FFE514]+" + m_TmpVal[0].ToString() + "[-]";
-		m_StatusInfo[1].text = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nAccel[m_nSelectRalratro * 3 + m_nSelectGrade]).ToString() + "[FFE514]+" + m_TmpVal[1].ToString() + "[-]";
-		m_StatusInfo[2].text = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nMaxSpeed[m_nSelectRalratro * 3 + m_nSelectGrade]).ToString() + "[FFE514]+" + m_TmpVal[2].ToString() + "[-]";
-		m_StatusInfo[3].text = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nArmor[m_nSelectRalratro * 3 + m_nSelectGrade]).ToString() + "[FFE514]+" + m_TmpVal[3].ToString() + "[-]";
+		m_StatusInfo[0].text = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nSpeed[m_nSelectRalratro * 3 + m_nSelectGrade]).ToString() + "[FFE514]+" + cardBonus[0].ToString() + "[-]";
+		m_StatusInfo[1].text = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nAccel[m_nSelectRalratro * 3 + m_nSelectGrade]).ToString() + "[FFE514]+" + cardBonus[1].ToString() + "[-]";
+		m_StatusInfo[2].text = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nMaxSpeed[m_nSelectRalratro * 3 + m_nSelectGrade]).ToString() + "[FFE514]+" + cardBonus[2].ToString() + "[-]";
+		m_StatusInfo[3].text = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nArmor[m_nSelectRalratro * 3 + m_nSelectGrade]).ToString() + "[FFE514]+" + cardBonus[3].ToString() + "[-]";
 		
 		// Each base gauge scales its stat by its own factor; e.g. speed 250 * 0.72 gives a width
 		// of 180.
@@ -310,10 +310,10 @@ public class RalratroSelect : MonoBehaviour {
 		
 		// The bonus gauge widens by 1.5 per bonus point over a base of 216 per divisor; e.g. speed
 		// 250 with bonus 20 gives floor(250 * 246 / 300) = 205.
-		m_StatusGage[4].width = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nSpeed[m_nSelectRalratro * 3 + m_nSelectGrade] * ((216 + m_TmpVal[0] * 1.5f) / 300));
-		m_StatusGage[5].width = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nAccel[m_nSelectRalratro * 3 + m_nSelectGrade] * ((216 + m_TmpVal[1] * 1.5f) / 200));
-		m_StatusGage[6].width = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nMaxSpeed[m_nSelectRalratro * 3 + m_nSelectGrade] * ((216 + m_TmpVal[2] * 1.5f) / 800));
-		m_StatusGage[7].width = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nArmor[m_nSelectRalratro * 3 + m_nSelectGrade] * ((216 + m_TmpVal[3] * 1.5f) / 800));
+		m_StatusGage[4].width = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nSpeed[m_nSelectRalratro * 3 + m_nSelectGrade] * ((216 + cardBonus[0] * 1.5f) / 300));
+		m_StatusGage[5].width = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nAccel[m_nSelectRalratro * 3 + m_nSelectGrade] * ((216 + cardBonus[1] * 1.5f) / 200));
+		m_StatusGage[6].width = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nMaxSpeed[m_nSelectRalratro * 3 + m_nSelectGrade] * ((216 + cardBonus[2] * 1.5f) / 800));
+		m_StatusGage[7].width = Mathf.FloorToInt(Singleton<RalratroData>.Instance.m_nArmor[m_nSelectRalratro * 3 + m_nSelectGrade] * ((216 + cardBonus[3] * 1.5f) / 800));
 		// Mecards 16 and up have no colour choices, so m_ColorList[12] is faded in for them.
 		if (m_nSelectRalratro < 16) {
 			TweenAlpha.Begin(m_ColorList[12], 0.2f, 0);
@@ -445,13 +445,13 @@ public class RalratroSelect : MonoBehaviour {
 		if (PlayerPrefs.GetInt("Cube") < 5) {
 			// This requires "TimeToFullOfCube" to hold a string DateTime.Parse accepts, because it
 			// is written with DateTime.ToString.
-			DateTime m_LastTime = DateTime.Parse(PlayerPrefs.GetString("TimeToFullOfCube"));
-			if ((int)((DateTime.Now - m_LastTime).TotalSeconds) >= 300) {
-				PlayerPrefs.SetInt("Cube", PlayerPrefs.GetInt("Cube") + (int)((DateTime.Now - m_LastTime).TotalSeconds) / 300);
-				m_LastTime = DateTime.Now;
-				PlayerPrefs.SetString("TimeToFullOfCube", m_LastTime.ToString());
+			DateTime lastTime = DateTime.Parse(PlayerPrefs.GetString("TimeToFullOfCube"));
+			if ((int)((DateTime.Now - lastTime).TotalSeconds) >= 300) {
+				PlayerPrefs.SetInt("Cube", PlayerPrefs.GetInt("Cube") + (int)((DateTime.Now - lastTime).TotalSeconds) / 300);
+				lastTime = DateTime.Now;
+				PlayerPrefs.SetString("TimeToFullOfCube", lastTime.ToString());
 			} else {
-				m_TimeLabel.text = PrintTime(300.0f - (float)(DateTime.Now - m_LastTime).TotalSeconds);
+				m_TimeLabel.text = PrintTime(300.0f - (float)(DateTime.Now - lastTime).TotalSeconds);
 			}
 		} else {
 			m_TimeLabel.text = PrintTime(0);
@@ -498,7 +498,7 @@ public class RalratroSelect : MonoBehaviour {
 		if (m_nSelectRalratro < 16) {
 		// These are three colour-button indices per ralratro, read at ralratro * 3 + i, which is why
 		// this runs only for mecards under 16.
-		int[] m_ColorListNum = new int[] { 2, 4, 7, 0, 11,
+		int[] colorIndex = new int[] { 2, 4, 7, 0, 11,
 		2, 3, 9, 4, 8,
 		6, 0, 4, 10, 7,
 		2, 11, 0, 0, 4,
@@ -510,11 +510,11 @@ public class RalratroSelect : MonoBehaviour {
 		4, 8, 2 };
 		for (int i = 0; i < 3; ++i) {
 			if (m_bSelectColor) {
-				Singleton<TweenManager>.Instance.TPBegin(m_ColorList[m_ColorListNum[m_nSelectRalratro * 3 + i]], 0.1f, i * 0.02f, Vector3.zero);
-				Singleton<TweenManager>.Instance.TSBegin(m_ColorList[m_ColorListNum[m_nSelectRalratro * 3 + i]], 0.1f, i * 0.02f, Vector3.zero);
+				Singleton<TweenManager>.Instance.TPBegin(m_ColorList[colorIndex[m_nSelectRalratro * 3 + i]], 0.1f, i * 0.02f, Vector3.zero);
+				Singleton<TweenManager>.Instance.TSBegin(m_ColorList[colorIndex[m_nSelectRalratro * 3 + i]], 0.1f, i * 0.02f, Vector3.zero);
 			} else {
-				Singleton<TweenManager>.Instance.TPBegin(m_ColorList[m_ColorListNum[m_nSelectRalratro * 3 + i]], 0.1f, i * 0.02f, new Vector3(0, 70.0f * i + 78.0f, 0));
-				Singleton<TweenManager>.Instance.TSBegin(m_ColorList[m_ColorListNum[m_nSelectRalratro * 3 + i]], 0.1f, i * 0.02f, Vector3.one);
+				Singleton<TweenManager>.Instance.TPBegin(m_ColorList[colorIndex[m_nSelectRalratro * 3 + i]], 0.1f, i * 0.02f, new Vector3(0, 70.0f * i + 78.0f, 0));
+				Singleton<TweenManager>.Instance.TSBegin(m_ColorList[colorIndex[m_nSelectRalratro * 3 + i]], 0.1f, i * 0.02f, Vector3.one);
 			}
 		}
 		// The flag toggles after the tweens, so each call alternately opens and closes the panel.
@@ -553,17 +553,17 @@ public class RalratroSelect : MonoBehaviour {
 		m_Robot.SetActive(!m_Robot.activeSelf);
 		m_Vehicle.SetActive(!m_Vehicle.activeSelf);
 		
-		GameObject m_Fx = GameObject.Instantiate(m_fxTransform) as GameObject;
-		m_Fx.transform.parent = m_RalratroRoot;
+		GameObject effect = GameObject.Instantiate(m_fxTransform) as GameObject;
+		effect.transform.parent = m_RalratroRoot;
 		// The effect and its direct children move to layer 11, presumably so the select camera
 		// renders them. Grandchildren keep their layer.
-		m_Fx.layer = 11;
-		for (int i = 0; i < m_Fx.transform.childCount; i++) {
-			m_Fx.transform.GetChild(i).gameObject.layer = 11;
+		effect.layer = 11;
+		for (int i = 0; i < effect.transform.childCount; i++) {
+			effect.transform.GetChild(i).gameObject.layer = 11;
 		}
-		m_Fx.transform.localPosition = new Vector3(0, -0.12f, 0.7f);
-		m_Fx.transform.localScale = Vector3.one * 0.4f;
-		m_Fx.AddComponent<AutoDestroyer>().DELAY = 2;
+		effect.transform.localPosition = new Vector3(0, -0.12f, 0.7f);
+		effect.transform.localScale = Vector3.one * 0.4f;
+		effect.AddComponent<AutoDestroyer>().DELAY = 2;
 
 		Singleton<SoundManager>.Instance.PlaySound(3);
 	}
@@ -686,7 +686,7 @@ public class RalratroSelect : MonoBehaviour {
 
 	public void SetupTap(int index) {
 		m_CurrTap = index;
-		foreach (UISprite m_tap in m_TapSprite) m_tap.alpha = 0.5f;
+		foreach (UISprite tap in m_TapSprite) tap.alpha = 0.5f;
 		m_TapSprite[index].alpha = 1.0f;
 		switch (index) {
 		case 0:
