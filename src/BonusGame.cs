@@ -16,7 +16,7 @@ public class BonusGame : MonoBehaviour
 	public GameObject m_BackGroundEffect;
 
 	private bool m_bReelStart = false;
-	private float m_fRealTimer = 0f;
+	private float m_fReelTimer = 0f;
 
 	private bool m_bPrize = false;
 
@@ -119,7 +119,7 @@ public class BonusGame : MonoBehaviour
 
 		m_bPrize = false;
 		m_bReelStart = false;
-		m_fRealTimer = 0f;
+		m_fReelTimer = 0f;
 		m_Reward[0] = 0;
 		m_Reward[1] = 0;
 		m_Reward[2] = 0;
@@ -181,17 +181,17 @@ public class BonusGame : MonoBehaviour
 		if (m_bReelStart == true)
 		{
 			// Timer runs at 25 units per second, so the 90 end point is about 3.6 seconds.
-			m_fRealTimer += Time.deltaTime*25;
+			m_fReelTimer += Time.deltaTime*25;
 
 			for (int i = 0; i < 9; i++)
 			{
 				// Reels start in a stagger, 4 units apart: reel 0 at once, reel 1 after 4, reel 2
 				// after 8.
-				if (m_fRealTimer > (i / 3) * 4)
+				if (m_fReelTimer > (i / 3) * 4)
 				{
 					// Reel r stops adding speed after 45 + r*6 and then eases toward the point
 					// where its third sprite sits at 0, so the reels come to rest left to right.
-					if (m_fRealTimer < 45 + (i / 3) * 6 || m_ItemObject[(i / 3) * 3 + 2].localPosition.y > 0f) m_ItemObject[i].localPosition -= new Vector3(0f, m_fRealTimer);
+					if (m_fReelTimer < 45 + (i / 3) * 6 || m_ItemObject[(i / 3) * 3 + 2].localPosition.y > 0f) m_ItemObject[i].localPosition -= new Vector3(0f, m_fReelTimer);
 					else m_ItemObject[i].localPosition -= Vector3.Lerp(m_ItemObject[(i / 3) * 3 + 2].localPosition, Vector3.zero, 0.75f);
 				}
 				if (m_ItemObject[i].localPosition.y < -210f)
@@ -200,7 +200,7 @@ public class BonusGame : MonoBehaviour
 					m_ItemObject[i].GetComponent<UISprite>().spriteName = "lobyscene_bonus_" + m_nBonusItemIcon[UnityEngine.Random.Range(0, 7) + 1 + m_nStage * 8].ToString("000");
 					// After 35 + r*6, a sprite wrapping onto the reel's third slot is given the
 					// chosen reward icon, so the reel stops showing the result.
-					if (i == ((i / 3) * 3 + 2) && m_fRealTimer > 35 + (i / 3) * 6) m_ItemObject[i].GetComponent<UISprite>().spriteName = "lobyscene_bonus_" + m_Reward[(i / 3)].ToString("000");
+					if (i == ((i / 3) * 3 + 2) && m_fReelTimer > 35 + (i / 3) * 6) m_ItemObject[i].GetComponent<UISprite>().spriteName = "lobyscene_bonus_" + m_Reward[(i / 3)].ToString("000");
 				}
 			}
 
@@ -208,7 +208,7 @@ public class BonusGame : MonoBehaviour
 			{
 				// Effect i starts at 48 + i*6, just after reel i stops; the presence of the
 				// TweenAlpha keeps it from restarting every frame.
-				if (m_fRealTimer > 48 + i*6 && m_ItemEffect[i].GetComponent<TweenAlpha>() == null)
+				if (m_fReelTimer > 48 + i*6 && m_ItemEffect[i].GetComponent<TweenAlpha>() == null)
 				{
 					m_ItemEffect[i].SetActive(true);
 					Singleton<SoundManager>.Instance.PlaySound(8);
@@ -218,7 +218,7 @@ public class BonusGame : MonoBehaviour
 
 			// Jackpot glow starts at 65 and only on a win; it spins 2 degrees per frame until the
 			// end.
-			if (m_bPrize == true && m_fRealTimer > 65)
+			if (m_bPrize == true && m_fReelTimer > 65)
 			{
 				if (m_BackGroundEffect.GetComponent<TweenAlpha>() == null)
 				{
@@ -232,7 +232,7 @@ public class BonusGame : MonoBehaviour
 			
 			// Result is shown once, at 70; the enabled collider on button 1 marks that it has
 			// already been shown.
-			if(m_fRealTimer > 70f && m_Button[1].GetComponent<Collider>().enabled == false)
+			if(m_fReelTimer > 70f && m_Button[1].GetComponent<Collider>().enabled == false)
 			{
 				m_Button[1].GetComponent<Collider>().enabled = true;
 				// 잭팟 꽝 효과
@@ -255,10 +255,10 @@ public class BonusGame : MonoBehaviour
 			}
 			// At 90 the spin ends and the glow is reset to alpha 0.25, the same state Init leaves
 			// it in.
-			if (m_fRealTimer > 90)
+			if (m_fReelTimer > 90)
 			{
 				m_bReelStart = false;
-				m_fRealTimer = 0f;
+				m_fReelTimer = 0f;
 				if (m_BackGroundEffect.GetComponent<TweenAlpha>() != null)
 				{
 					Destroy(m_BackGroundEffect.GetComponent<TweenAlpha>());

@@ -33,7 +33,7 @@ public class ItemSelect : MonoBehaviour {
 	public GameObject m_BackGroundEffect;
 	
 	private bool m_bReelStart;
-	private float m_fRealTimer;
+	private float m_fReelTimer;
 	private int m_Repeat;
 	public GameObject[] m_Button;
 	
@@ -90,23 +90,23 @@ public class ItemSelect : MonoBehaviour {
 		{	
 			// The timer runs in units of 25 per second, so the 90 end mark is reached after 3.6
 			// seconds.
-			m_fRealTimer += Time.deltaTime * 25f;
+			m_fReelTimer += Time.deltaTime * 25f;
 			
 			for(int i = 0; i < 9; ++i)
 			{
 				// Integer division groups the reels by slot: reels 0..2 start at 0, 3..5 at 4,
 				// 6..8 at 8, so the slots start one after another.
-				if(m_fRealTimer > i / 3 * 4f) 
+				if(m_fReelTimer > i / 3 * 4f) 
 				{
 					// The last reel of each slot (index slot*3+2) decides the stop: after 45, 51
 					// or 57 the reels ease towards it landing at y 0.
-					if(m_fRealTimer < 45f + i / 3 * 6 || m_ItemObject[i / 3 * 3 + 2].localPosition.y > 0f) 
-						m_ItemObject[i].localPosition -= new Vector3(0f, m_fRealTimer , 0f);
+					if(m_fReelTimer < 45f + i / 3 * 6 || m_ItemObject[i / 3 * 3 + 2].localPosition.y > 0f) 
+						m_ItemObject[i].localPosition -= new Vector3(0f, m_fReelTimer , 0f);
 					else 
 						m_ItemObject[i].localPosition -= Vector3.Lerp(m_ItemObject[i / 3 * 3 + 2].localPosition, Vector3.zero, 0.75f);
 					// At a low frame rate the last reel may make no wrap after its 35 mark, so from
 					// the stop mark it shows the drawn reward all the same.
-					if(i == i / 3 * 3 + 2 && m_fRealTimer >= 45f + i / 3 * 6)
+					if(i == i / 3 * 3 + 2 && m_fReelTimer >= 45f + i / 3 * 6)
 						m_ItemObject[i].GetComponent<UISprite>().spriteName = "lobyscene_lucky_" + m_Reward[i / 3].ToString("000");
 				}
 				
@@ -118,7 +118,7 @@ public class ItemSelect : MonoBehaviour {
 					m_ItemObject[i].GetComponent<UISprite>().spriteName = "lobyscene_lucky_0" + Random.Range(0, 31).ToString("00");
 					// From 35, 41 or 47 onwards the wrapping last reel shows the drawn reward, so
 					// that reel stops on the result.
-					if(i == i / 3 * 3 + 2 && m_fRealTimer > 35f + i / 3 * 6)
+					if(i == i / 3 * 3 + 2 && m_fReelTimer > 35f + i / 3 * 6)
 						m_ItemObject[i].GetComponent<UISprite>().spriteName = "lobyscene_lucky_" + m_Reward[i / 3].ToString("000");
 				}
 			}
@@ -127,7 +127,7 @@ public class ItemSelect : MonoBehaviour {
 			{
 				if(i == 0 && PlayerPrefs.GetInt("OpenMode") < 15) continue;
 				if(i == 1 && PlayerPrefs.GetInt("OpenMode") < 5) continue;
-				if(m_fRealTimer > 48f + i * 6)
+				if(m_fReelTimer > 48f + i * 6)
 				{
 					// The tween component doubles as a "shown already" flag, so the label and
 					// sound start only once per draw.
@@ -147,7 +147,7 @@ public class ItemSelect : MonoBehaviour {
 					}
 				}
 			}
-			if(m_fRealTimer > 65f)
+			if(m_fReelTimer > 65f)
 			{
 				if(m_BackGroundEffect.GetComponent<TweenAlpha>() == null)
 				{
@@ -160,12 +160,12 @@ public class ItemSelect : MonoBehaviour {
 			}
 			
 			// At 90 the buttons open again and the next draw costs the cheaper price.
-			if(m_fRealTimer > 90f)
+			if(m_fReelTimer > 90f)
 			{
 				m_Button[0].collider.enabled = true;
 				m_Button[1].collider.enabled = true;
 				m_bReelStart = false;
-				m_fRealTimer = 0f;
+				m_fReelTimer = 0f;
 				m_ButtonLabel.text = "1,000골드로 다시 뽑기";
 				if(m_BackGroundEffect.GetComponent<TweenAlpha>() != null)
 				{
