@@ -186,9 +186,8 @@ public class GameManager : Singleton<GameManager> {
 		
 		// Reuses the pooled scene object instead of instantiating, by moving it 35 units ahead of
 		// the player and enabling it.
-		GameObject newBall = ball;
-		newBall.transform.localPosition = new Vector3(0.0f, 0.1f, m_ObjectRalratro.transform.localPosition.z + 35);
-		newBall.GetComponent<ObjectBall>().m_bEnabled = true;
+		ball.transform.localPosition = new Vector3(0.0f, 0.1f, m_ObjectRalratro.transform.localPosition.z + 35);
+		ball.GetComponent<ObjectBall>().m_bEnabled = true;
 	}
 	
 	/// <summary>
@@ -287,7 +286,7 @@ public class GameManager : Singleton<GameManager> {
 							
 							Vector3 pos = new Vector3(0.0f, 0.0f, m_ObjectRalratro.transform.localPosition.z + 45);
 							
-							for(int i = 0;i < (4);i++)
+							for(int i = 0;i < 4;i++)
 							{
 								GameObject item = m_ItemPrefab[i + selectItem];
 								item.transform.localPosition = pos;
@@ -387,7 +386,7 @@ public class GameManager : Singleton<GameManager> {
 							
 							Vector3 pos = new Vector3(0.0f, 0.0f, m_ObjectRalratro.transform.localPosition.z + 45);
 							
-							for(int i = 0;i < (3);i++)
+							for(int i = 0;i < 3;i++)
 							{
 								GameObject item = m_ItemPrefab[i + selectItem];
 								item.transform.localPosition = pos;

@@ -63,7 +63,7 @@ public class ObjectRalratro : ObjectBase
 	public int			m_nBaseAccelSpeed = 32;
 
 	bool				m_bSlipstream;
-	float				m_nSpaceStream = 0f;
+	float				m_fSpaceStream = 0f;
 	int					m_nLimit;
 
 	public GameObject	m_UIClear;
@@ -157,7 +157,7 @@ public class ObjectRalratro : ObjectBase
 		// PlayerPrefs "Ralratro" holds three consecutive entries per character, so dividing by 3
 		// gives the eRALRATRO_TYPE index. Every character object in the scene runs this check, and
 		// only the one that matches stays active.
-		if((int)(PlayerPrefs.GetInt("Ralratro") / (int)3) != (int)m_eRalratroType)
+		if(PlayerPrefs.GetInt("Ralratro") / 3 != (int)m_eRalratroType)
 		{
 			gameObject.SetActive(false);
 			return;
@@ -192,7 +192,7 @@ public class ObjectRalratro : ObjectBase
 		int[] nCardOption = new int[4];
 		for(int i = 0; i < PlayerPrefs.GetInt("Card"); i ++)
 		{
-			int nCardIndex = (int)PlayerPrefs.GetInt("CardInventory" + i.ToString("000"));
+			int nCardIndex = PlayerPrefs.GetInt("CardInventory" + i.ToString("000"));
 
 			bool bEquip = false;
 			int nLevel = 0;
@@ -210,7 +210,7 @@ public class ObjectRalratro : ObjectBase
 
 			// The card index divided by 12 is the owning character, and the index mod 4 picks the
 			// stat slot. Index 27 belongs to character 2 and fills slot 3 (armor).
-			if(bEquip && (nCardIndex / 12) == (int)PlayerPrefs.GetInt("Ralratro") / 3)
+			if(bEquip && (nCardIndex / 12) == PlayerPrefs.GetInt("Ralratro") / 3)
 			{
 				// Each card level adds 20% to the table value. A level-3 card with base 10 gives
 				// floor(10 * 1.6) = 16.
@@ -220,11 +220,11 @@ public class ObjectRalratro : ObjectBase
 
 		// The character stat tables are indexed by the full "Ralratro" value, not the value divided
 		// by 3, so each of the three entries per character has its own stats.
-		m_nBaseMaxSpeed = Singleton<RalratroData>.Instance.m_nSpeed[(int)PlayerPrefs.GetInt("Ralratro")] + nCardOption[0];
-		m_nBaseAccelSpeed = Singleton<RalratroData>.Instance.m_nAccel[(int)PlayerPrefs.GetInt("Ralratro")] + nCardOption[1];
-		m_nLimitSpeed = Singleton<RalratroData>.Instance.m_nMaxSpeed[(int)PlayerPrefs.GetInt("Ralratro")] + nCardOption[2];
+		m_nBaseMaxSpeed = Singleton<RalratroData>.Instance.m_nSpeed[PlayerPrefs.GetInt("Ralratro")] + nCardOption[0];
+		m_nBaseAccelSpeed = Singleton<RalratroData>.Instance.m_nAccel[PlayerPrefs.GetInt("Ralratro")] + nCardOption[1];
+		m_nLimitSpeed = Singleton<RalratroData>.Instance.m_nMaxSpeed[PlayerPrefs.GetInt("Ralratro")] + nCardOption[2];
 		// Each armor item adds 30 to the base armor, on top of the table value and the card bonus.
-		m_nBaseArmor = Singleton<RalratroData>.Instance.m_nArmor[(int)PlayerPrefs.GetInt("Ralratro")] + Singleton<RalratroData>.Instance.m_nInstantItem[3] * 30 + nCardOption[3];
+		m_nBaseArmor = Singleton<RalratroData>.Instance.m_nArmor[PlayerPrefs.GetInt("Ralratro")] + Singleton<RalratroData>.Instance.m_nInstantItem[3] * 30 + nCardOption[3];
 		m_nBaseEnergy = 500;
 		m_nArmor = m_nBaseArmor;
 		m_fEnergy = 500;
@@ -977,14 +977,14 @@ public class ObjectRalratro : ObjectBase
 	{
 		// The clamp keeps the card count from going below 0 when a skill is used with no cards
 		// left.
-		m_nSkillCount1 = Mathf.Clamp(--m_nSkillCount1, 0, int.MaxValue);
+		m_nSkillCount1 = Mathf.Clamp(m_nSkillCount1 - 1, 0, int.MaxValue);
 
 		TransformMacard(0);
 	}
 	
 	public void PlaySkill2()
 	{
-		m_nSkillCount2 = Mathf.Clamp(--m_nSkillCount2, 0, int.MaxValue);
+		m_nSkillCount2 = Mathf.Clamp(m_nSkillCount2 - 1, 0, int.MaxValue);
 
 		TransformMacard(1);
 	}
@@ -2217,7 +2217,7 @@ public class ObjectRalratro : ObjectBase
 			case eObject_TYPE.NPC:
 				// Touching an NPC whose z is behind the car's counts as a takedown: it adds
 				// technique, booster, speed and score. Any other touch is a crash.
-				if(col.GetComponent<ObjectBase>().GetPosition().z < GetPosition().z)
+				if(objbase.GetPosition().z < GetPosition().z)
 				{
 					m_nTechnique++;
 					
@@ -2247,7 +2247,7 @@ public class ObjectRalratro : ObjectBase
 				{
 					// A crash does nothing while m_bSkillBlack is set, or if the NPC is in
 					// ice-break or chase state.
-					if(m_bSkillBlack == false && ((ObjectNPC)col.GetComponent<ObjectNPC>()).m_bIceBreak == false && ((ObjectNPC)col.GetComponent<ObjectNPC>()).m_bChase == false)
+					if(m_bSkillBlack == false && col.GetComponent<ObjectNPC>().m_bIceBreak == false && col.GetComponent<ObjectNPC>().m_bChase == false)
 					{
 						// Each shield item absorbs one crash and is used up. Only when none are
 						// left does the crash cost 35 armor and 70% of speed.
@@ -2332,11 +2332,11 @@ public class ObjectRalratro : ObjectBase
 				break;
 			case eObject_TYPE.SKILLCARD1:
 				Singleton<SoundManager>.Instance.PlaySound(20);
-				m_nSkillCount1 = Mathf.Clamp(++m_nSkillCount1, 0, int.MaxValue);
+				m_nSkillCount1 = Mathf.Clamp(m_nSkillCount1 + 1, 0, int.MaxValue);
 				break;
 			case eObject_TYPE.SKILLCARD2:
 				Singleton<SoundManager>.Instance.PlaySound(20);
-				m_nSkillCount2 = Mathf.Clamp(++m_nSkillCount2, 0, int.MaxValue);
+				m_nSkillCount2 = Mathf.Clamp(m_nSkillCount2 + 1, 0, int.MaxValue);
 				break;
 			// Crossing the goal line always ends the run as a clear, whatever the mission counter
 			// shows.
@@ -2367,7 +2367,7 @@ public class ObjectRalratro : ObjectBase
 				m_nAccel = 100;
 				m_nAddMaxSpeed = 50;
 				m_bSlipstream = true;
-				m_nSpaceStream = hit.distance;
+				m_fSpaceStream = hit.distance;
 			}
 			else
 			{
@@ -2388,9 +2388,9 @@ public class ObjectRalratro : ObjectBase
 
 		// A slingshot is checked for on the first tick after the slipstream ends. It counts if the
 		// last gap was under 1.8, or under 4.2 in obstacle mode.
-		if(m_bSlipstream == false && m_nSpaceStream != 0)
+		if(m_bSlipstream == false && m_fSpaceStream != 0)
 		{
-			if(m_nSpaceStream < (PlayerPrefs.GetInt("GameMode") == 2 ? 4.2f : 1.8f))
+			if(m_fSpaceStream < (PlayerPrefs.GetInt("GameMode") == 2 ? 4.2f : 1.8f))
 			{
 				m_nTechnique++;
 				m_nSlingshotCount++;
@@ -2415,7 +2415,7 @@ public class ObjectRalratro : ObjectBase
 			}
 			// Clearing the gap makes sure leaving one slipstream can count as at most one
 			// slingshot.
-			m_nSpaceStream = 0.0f;
+			m_fSpaceStream = 0.0f;
 		}
 		
 		StartCoroutine(Slingshot(0.05f));
@@ -2544,11 +2544,11 @@ public class ObjectRalratro : ObjectBase
 			// The pilot bonuses on coins are 1.1x for pilot 0, 1.3x for pilot 3 and 2x for pilot
 			// 5.
 			if(PlayerPrefs.GetInt("Pilot") == 0)
-				m_nCoinCount = Mathf.RoundToInt((float)m_nCoinCount * 1.1f);
+				m_nCoinCount = Mathf.RoundToInt(m_nCoinCount * 1.1f);
 			if(PlayerPrefs.GetInt("Pilot") == 3)
-				m_nCoinCount = Mathf.RoundToInt((float)m_nCoinCount * 1.3f);
+				m_nCoinCount = Mathf.RoundToInt(m_nCoinCount * 1.3f);
 			if(PlayerPrefs.GetInt("Pilot") == 5)
-				m_nCoinCount = Mathf.RoundToInt((float)m_nCoinCount * 2.0f);
+				m_nCoinCount = Mathf.RoundToInt(m_nCoinCount * 2.0f);
 
 			int missionScore = 0;
 			// Only fully cleared levels count. A run that ended on level 0 gets no level bonus.
@@ -2607,11 +2607,11 @@ public class ObjectRalratro : ObjectBase
 			}
 
 			if(PlayerPrefs.GetInt("Pilot") == 0)
-				m_nCoinCount = Mathf.RoundToInt((float)m_nCoinCount * 1.1f);
+				m_nCoinCount = Mathf.RoundToInt(m_nCoinCount * 1.1f);
 			if(PlayerPrefs.GetInt("Pilot") == 3)
-				m_nCoinCount = Mathf.RoundToInt((float)m_nCoinCount * 1.3f);
+				m_nCoinCount = Mathf.RoundToInt(m_nCoinCount * 1.3f);
 			if(PlayerPrefs.GetInt("Pilot") == 5)
-				m_nCoinCount = Mathf.RoundToInt((float)m_nCoinCount * 2.0f);
+				m_nCoinCount = Mathf.RoundToInt(m_nCoinCount * 2.0f);
 			
 			// Each technique counts as 5 coins, and the total is scaled by 53. It uses the coin
 			// count after multipliers: 4 techniques and 30 coins give (20 + 30) * 53 = 2650.

@@ -156,12 +156,12 @@ public class PlayerControl : MonoBehaviour
 
 		if ( fPos < min + inset )
 		{
-			if ( m_bIsPlayer ) v3.z = min + 0.5f * 0.25f;		// OFFSET
+			if ( m_bIsPlayer ) v3.z = min + inset;
 			else               v3.z = min;
 		}
 		else if ( max - inset < fPos )
 		{
-			if ( m_bIsPlayer ) v3.z = max - 0.5f * 0.25f;		// OFFSET
+			if ( m_bIsPlayer ) v3.z = max - inset;
 			else               v3.z = max;
 		}
 		else v3.z = fPos;

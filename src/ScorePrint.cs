@@ -99,7 +99,7 @@ public class ScorePrint : MonoBehaviour
 		{
 			// Digit i is the 10^i place, so sprite 0 holds the ones digit; number sprite names are
 			// three-digit padded.
-			m_ScoreSprite[i].spriteName = "ingamescene_effect_num" + ((int)(combo / Mathf.FloorToInt(Mathf.Pow(10f, i)) % 10)).ToString("000");
+			m_ScoreSprite[i].spriteName = "ingamescene_effect_num" + (combo / Mathf.FloorToInt(Mathf.Pow(10f, i)) % 10).ToString("000");
 			m_ScoreSprite[i].color = new Color(0.25f, 1f, 1f, 1f);
 			
 			m_ScoreSprite[i].transform.localPosition += new Vector3((m_nStringLength - 1) * 20f + 80f, 0f, 0f);
@@ -116,11 +116,11 @@ public class ScorePrint : MonoBehaviour
 	{
 		m_nTimeCount = 0;
 
-			m_nStringLength = (score).ToString().Length;
+			m_nStringLength = score.ToString().Length;
 
 			for ( int i = 0; i < m_nStringLength; ++ i )
 		{
-			m_ScoreSprite[i].spriteName = "ingamescene_effect_num" + ((int)(score / Mathf.FloorToInt(Mathf.Pow(10f, i)) % 10)).ToString("000");
+			m_ScoreSprite[i].spriteName = "ingamescene_effect_num" + (score / Mathf.FloorToInt(Mathf.Pow(10f, i)) % 10).ToString("000");
 			
 			m_ScoreSprite[i].transform.localPosition += new Vector3((m_nStringLength - 1) * 20f, 0f, 0f);
 		}

@@ -18,14 +18,14 @@ public class UISkillGage : MonoBehaviour {
         // there.
         if (m_fPlayTime != 0.0f)
         {
-            m_fPlayTime = Mathf.Clamp(m_fPlayTime -= Time.deltaTime, 0.0f, float.MaxValue);
+            m_fPlayTime = Mathf.Clamp(m_fPlayTime - Time.deltaTime, 0.0f, float.MaxValue);
         }
         
         // Fill runs from 1 at SetGage down to 0 as the time runs out.
         m_Sprite.fillAmount = m_fPlayTime / m_fMaxTime;
 
 
-        Vector2 screenPosition = (Vector2)Camera.main.WorldToScreenPoint(Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition());
+        Vector2 screenPosition = Camera.main.WorldToScreenPoint(Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition());
         UIRoot root = transform.root.GetComponentInChildren<UIRoot>();
         // Maps the screen point into UIRoot units with a width of manualHeight × 1.78, centred on
         // the origin. With manualHeight 720, the screen centre maps to 0 and the right edge to
