@@ -42,8 +42,8 @@ public class ObjectBall : ObjectBase
 		// Every step adds a fixed 0.05 backward drift on top of the force.
 		m_Transform.localPosition += m_Force + new Vector3(0.0f, 0.0f, -0.05f);
 		
-		Vector3 ab= Vector3.Cross(m_Force + new Vector3(0.0f, 0.0f, -0.05f), Vector3.down);
-		m_nBallSphere.Rotate(ab, (m_Force + new Vector3(0.0f, 0.0f, -0.05f)).sqrMagnitude*3000);
+		Vector3 axis= Vector3.Cross(m_Force + new Vector3(0.0f, 0.0f, -0.05f), Vector3.down);
+		m_nBallSphere.Rotate(axis, (m_Force + new Vector3(0.0f, 0.0f, -0.05f)).sqrMagnitude*3000);
 		
 		
 		// Force decays 1% per physics step, so a kick fades out over time.
@@ -63,15 +63,15 @@ public class ObjectBall : ObjectBase
 
 	void OnTriggerEnter(Collider col)
 	{
-		ObjectBase CollobjectBase = col.GetComponent<ObjectBase>();
+		ObjectBase collisionObject = col.GetComponent<ObjectBase>();
 		
-		switch (CollobjectBase.m_ObjectType)
+		switch (collisionObject.m_ObjectType)
 		{
 		case eObject_TYPE.RALRATRO:
 			Singleton<SoundManager>.Instance.PlaySound(50);
 			// Sideways kick is 0.4 times the x offset from the player plus up to 0.005 of random
 			// jitter; forward push grows with player speed, e.g. speed 200 gives 0.3 + 0.2 = 0.5.
-			m_Force = new Vector3((GetPosition().x - CollobjectBase.GetPosition().x) * 0.4f + (Random.Range(0.0f, 1.0f) - .5f) * 0.01f, 0.0f, 0.3f + Singleton<GameManager>.Instance.m_ObjectRalratro.GetSpeed() * 0.001f);
+			m_Force = new Vector3((GetPosition().x - collisionObject.GetPosition().x) * 0.4f + (Random.Range(0.0f, 1.0f) - .5f) * 0.01f, 0.0f, 0.3f + Singleton<GameManager>.Instance.m_ObjectRalratro.GetSpeed() * 0.001f);
 			break;
 		}
 	}

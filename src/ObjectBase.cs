@@ -108,10 +108,10 @@ public class ObjectBase : MonoBehaviour
 		{	
 			// Map parts are kept up to 500 units ahead, everything else up to 80; anything more
 			// than 10 behind the player is recycled.
-			float nInterval = m_eType == eObject_TYPE.MAPPARTS ? 500.0f : 80.0f;
+			float fInterval = m_eType == eObject_TYPE.MAPPARTS ? 500.0f : 80.0f;
 
 			if (Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z - GetPosition().z > 10.0f
-				|| GetPosition().z - Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z > nInterval)
+				|| GetPosition().z - Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z > fInterval)
 			{
 				StartCoroutine(AutoDestroy(0.0f));
 

@@ -86,13 +86,11 @@ public class ObjectCoin : ObjectBase
 		{
 			m_nDirection = 1;
 			
-			float YPOS = 0.0f;
-			
 			// Rides higher above a target in its transformed form.
-			YPOS = m_Target.GetTransform() == true ? 0.8f : 0.5f;
+			float height = m_Target.GetTransform() == true ? 0.8f : 0.5f;
 			
 			m_fSpeed = m_Target.GetSpeed() * 0.9f;
-			m_LocalPosition = new Vector3(m_Target.GetPosition().x - m_Position.x, YPOS, m_LocalPosition.z);
+			m_LocalPosition = new Vector3(m_Target.GetPosition().x - m_Position.x, height, m_LocalPosition.z);
 			m_LocalRotation = Quaternion.Euler(0, m_RotY += Time.deltaTime * 1800, 0);
 		}
 	}
@@ -142,17 +140,17 @@ public class ObjectCoin : ObjectBase
 	
 	void OnTriggerEnter(Collider col)
 	{
-		ObjectBase CollobjectBase = col.GetComponent<ObjectBase>();
+		ObjectBase collisionObject = col.GetComponent<ObjectBase>();
 		
-		switch (CollobjectBase.m_ObjectType)
+		switch (collisionObject.m_ObjectType)
 		{
 		case eObject_TYPE.RALRATRO :
 		case eObject_TYPE.RIVAL :
-			m_fSpeed = CollobjectBase.GetSpeed() * 0.9f;
+			m_fSpeed = collisionObject.GetSpeed() * 0.9f;
 			m_PosY = 0.25f;
 			
 			m_bGetCoin = true;
-			m_Target = CollobjectBase;
+			m_Target = collisionObject;
 			
 			// The coin follows its collector for 0.3 s before it is recycled.
 			StartCoroutine(AutoDestroy(0.3f));

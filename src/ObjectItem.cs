@@ -89,9 +89,9 @@ public class ObjectItem : ObjectBase
 
 	void OnTriggerEnter (Collider col) 
 	{
-		ObjectBase CollobjectBase = col.GetComponent<ObjectBase>();
+		ObjectBase collisionObject = col.GetComponent<ObjectBase>();
 		
-		switch (CollobjectBase.m_ObjectType)
+		switch (collisionObject.m_ObjectType)
 		{
 		case eObject_TYPE.RALRATRO :
 				GameObject effect = Instantiate(m_fxItemboxGet) as GameObject;

@@ -103,11 +103,11 @@ public class ObjectNPC : ObjectBase
             {
                 // In mode 2 a target the player has just passed, less than 1 unit behind, counts
                 // as a dodged obstacle exactly once.
-                float temp = GetPosition().z - Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z;
+                float gap = GetPosition().z - Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z;
 
-                if(temp < 0)
+                if(gap < 0)
                 {
-                    if(temp > -1)
+                    if(gap > -1)
                     {
                         m_bTarget = false;
 
@@ -181,8 +181,8 @@ public class ObjectNPC : ObjectBase
                 m_bChase = true;            
                 m_fSpeed = Singleton<GameManager>.Instance.m_ObjectRalratro.GetSpeed() + 150;
                 
-                GameObject tempObject = Instantiate(m_TargetUI) as GameObject;            
-                tempObject.GetComponent<TargetUI>().m_Target = transform;
+                GameObject targetUI = Instantiate(m_TargetUI) as GameObject;            
+                targetUI.GetComponent<TargetUI>().m_Target = transform;
             }
             
             if(PlayerPrefs.GetInt("GameMode") == 5)
@@ -199,8 +199,8 @@ public class ObjectNPC : ObjectBase
                 m_bChase = true;
                 m_fSpeed = Singleton<GameManager>.Instance.m_ObjectRalratro.GetSpeed() + 150;
                 
-                GameObject tempObject = Instantiate(m_TargetUI) as GameObject;            
-                tempObject.GetComponent<TargetUI>().m_Target = transform;
+                GameObject targetUI = Instantiate(m_TargetUI) as GameObject;            
+                targetUI.GetComponent<TargetUI>().m_Target = transform;
             }
         }
         else
@@ -293,9 +293,9 @@ public class ObjectNPC : ObjectBase
     
     void OnTriggerEnter(Collider col)
     {
-        ObjectBase tempObject = col.GetComponent<ObjectBase>();
+        ObjectBase collisionObject = col.GetComponent<ObjectBase>();
         
-        switch(tempObject.m_ObjectType)
+        switch(collisionObject.m_ObjectType)
         {
         case eObject_TYPE.RALRATRO:
         case eObject_TYPE.RIVAL:
@@ -330,7 +330,7 @@ public class ObjectNPC : ObjectBase
                 MakeEffect(m_fxIceObject[1], new Vector3(0, -0.2f, 0.5f), Vector3.one * 3f, 2f);
                 StartCoroutine(AutoDestroy(0.2f));
             }
-            else if(m_bTarget && tempObject.m_ObjectType == eObject_TYPE.RALRATRO)
+            else if(m_bTarget && collisionObject.m_ObjectType == eObject_TYPE.RALRATRO)
             {
                 if(PlayerPrefs.GetInt("GameMode") == 2)
                 {
@@ -372,19 +372,19 @@ public class ObjectNPC : ObjectBase
 
                 // When struck from behind the car speeds up by 20% and steers away from the other
                 // car, picking a random side on a tie.
-                if(tempObject.GetPosition().z < GetPosition().z)
+                if(collisionObject.GetPosition().z < GetPosition().z)
                 {
                     m_fSpeed *= 1.2f;
                 }
 
-                if (tempObject.GetPosition().x == GetPosition().x)
+                if (collisionObject.GetPosition().x == GetPosition().x)
                 {
                     if (Random.Range(0, 100) > 50)
                         TurnRight();
                     else
                         TurnLeft();
                 }
-                else if (tempObject.GetPosition().x < GetPosition().x)
+                else if (collisionObject.GetPosition().x < GetPosition().x)
                 {
                     TurnRight();
 
@@ -397,7 +397,7 @@ public class ObjectNPC : ObjectBase
             
             break;
         case eObject_TYPE.EFFECT:
-            if(tempObject.GetComponent<SkillControl>().m_bDestroyNPC)
+            if(collisionObject.GetComponent<SkillControl>().m_bDestroyNPC)
             {                
                 // Sound volume falls 0.025 for each unit of distance from the player, reaching
                 // silence at 40 units.
@@ -405,7 +405,7 @@ public class ObjectNPC : ObjectBase
                 
                 // Freezing fang does not destroy the car; it stops it and wraps it in ice so a
                 // later contact shatters it.
-                if(tempObject.GetComponent<SkillControl>().m_eSkillType == SkillControl.eSKILL_TYPE.FREEZING_FANG)
+                if(collisionObject.GetComponent<SkillControl>().m_eSkillType == SkillControl.eSKILL_TYPE.FREEZING_FANG)
                 {
                     m_bIceBreak = true;
                     m_bDriveMode = false;
@@ -441,7 +441,7 @@ public class ObjectNPC : ObjectBase
             }
             break;
         case eObject_TYPE.BALL:
-            if(tempObject.GetComponent<ObjectBall>().m_bEnabled)
+            if(collisionObject.GetComponent<ObjectBall>().m_bEnabled)
             {
                 if(!Singleton<GameManager>.Instance.m_bEndGame)
                     Singleton<GameManager>.Instance.m_ObjectRalratro.m_nBallCombo++;

@@ -61,10 +61,10 @@ public class ObjectSkillCard : ObjectBase
         // player is transformed.
         if (m_bGetCard)
         {
-            float tempTransf = m_Target.GetTransform() ? 0.5f : 0.2f;
+            float height = m_Target.GetTransform() ? 0.5f : 0.2f;
             
             m_fSpeed = m_Target.GetSpeed() * 0.9f;
-            m_LocalPosition = new Vector3(m_Target.GetPosition().x - m_Position.x, Mathf.Sin(m_PosY += Time.deltaTime * 2f) * 0.3f + tempTransf, m_LocalPosition.z);
+            m_LocalPosition = new Vector3(m_Target.GetPosition().x - m_Position.x, Mathf.Sin(m_PosY += Time.deltaTime * 2f) * 0.3f + height, m_LocalPosition.z);
             m_LocalRotation = Quaternion.Euler(0, m_RotY += Time.deltaTime * 1800f, 0);
         }
         else
@@ -81,13 +81,13 @@ public class ObjectSkillCard : ObjectBase
 
     void OnTriggerEnter(Collider col)
     {
-        ObjectBase tempObject = col.GetComponent<ObjectBase>();
-        switch (tempObject.m_ObjectType)
+        ObjectBase collisionObject = col.GetComponent<ObjectBase>();
+        switch (collisionObject.m_ObjectType)
         {
             case eObject_TYPE.RALRATRO:
                 m_bGetCard = true;
-                m_Target = tempObject;
-                m_fSpeed = tempObject.GetSpeed() * 0.9f;
+                m_Target = collisionObject;
+                m_fSpeed = collisionObject.GetSpeed() * 0.9f;
                 m_PosY = 0.25f;
                 // The card is removed 0.4 s after pickup so the float animation can show.
                 StartCoroutine(AutoDestroy(0.4f, true));

@@ -119,8 +119,8 @@ public class SkillControl : ObjectBase
 		// rate.
 		this.m_SkillPosition = Vector3.Lerp(this.m_SkillPosition, this.m_Destination, 0.075f);
 		// The height follows a sine wave between 0 and 1, clamped so it never drops below 0.25.
-		float num = Mathf.Clamp(Mathf.Sin(this.m_fTimer * 4f) * 0.5f + 0.5f, 0.25f, 1f);
-		this.m_Transform.position = new Vector3(this.m_SkillPosition.x, num, this.m_SkillPosition.z + Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z);
+		float height = Mathf.Clamp(Mathf.Sin(this.m_fTimer * 4f) * 0.5f + 0.5f, 0.25f, 1f);
+		this.m_Transform.position = new Vector3(this.m_SkillPosition.x, height, this.m_SkillPosition.z + Singleton<GameManager>.Instance.m_ObjectRalratro.GetPosition().z);
 		if (this.m_fTimer > 0.7f)
 		{
 			// After 0.7 s the scale shrinks 5% each frame, e.g. to about 0.36 after 20 frames.
@@ -206,8 +206,8 @@ public class SkillControl : ObjectBase
 		// The lerp factor grows with time and passes 1 after about 1.33 s, so the effect then sits
 		// on the target.
 		this.m_Transform.position = Vector3.Lerp(this.m_Transform.position, this.m_TargetTransform.position, this.m_fTimer * 0.75f);
-		float num = Mathf.Clamp(Mathf.Sin(this.m_fTimer * 4f) * 0.5f + 0.5f, 0.25f, 1f);
-		this.m_Transform.position = new Vector3(this.m_Transform.position.x, num, this.m_Transform.position.z);
+		float height = Mathf.Clamp(Mathf.Sin(this.m_fTimer * 4f) * 0.5f + 0.5f, 0.25f, 1f);
+		this.m_Transform.position = new Vector3(this.m_Transform.position.x, height, this.m_Transform.position.z);
 	}
 
 	private void BoltSpike()
