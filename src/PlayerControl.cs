@@ -154,16 +154,8 @@ public class PlayerControl : MonoBehaviour
 		// The player's limits are its inset, so it never sits between the inset and the limit.
 		float inset = m_bIsPlayer ? 0.5f * 0.25f : 0f;	// OFFSET
 
-		if ( fPos < min + inset )
-		{
-			if ( m_bIsPlayer ) v3.z = min + inset;
-			else               v3.z = min;
-		}
-		else if ( max - inset < fPos )
-		{
-			if ( m_bIsPlayer ) v3.z = max - inset;
-			else               v3.z = max;
-		}
+		if ( fPos < min + inset ) v3.z = min + inset;
+		else if ( max - inset < fPos ) v3.z = max - inset;
 		else v3.z = fPos;
 
 		m_Position = v3;
